@@ -242,10 +242,8 @@ namespace RiskMgmtLogic
 
                     }
 
-                    // Each entry was built as "Parameter:Default*", so the string ends with '*'.
-                    // Substring(1, Length-1) drops the first character and keeps the trailing '*'.
-                    // For "AB:1*CD:1*" the result is "B:1*CD:1*".
-                    s = s.Substring(1, s.Length - 1);
+                    // Each entry was built as "Parameter:Default*", so the trailing '*' is dropped.
+                    s = s.Substring(0, s.Length - 1);
 
                 }
 

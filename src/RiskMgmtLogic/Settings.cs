@@ -35,9 +35,9 @@ namespace RiskMgmtLogic
 
                     if (dr.Read())
                     {
-                        // Returning here skips cn.Close(), so the connection is left open whenever
-                        // a row is found.
-                        return dr["UserValue"].ToString();
+                        string value = dr["UserValue"].ToString();
+                        cn.Close();
+                        return value;
                     }
                 }
                 catch (SqlException)
