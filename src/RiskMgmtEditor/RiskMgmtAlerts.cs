@@ -999,7 +999,7 @@ namespace RiskMgmtEditor {
         /// <summary>
         /// The dialog edits the same Hashtable instance. It is reassigned and saved only on OK.
         /// </summary>
-        private void btnSettings_Click(object sender, EventArgs e)
+        internal void btnSettings_Click(object sender, EventArgs e)
         {
             try
             {

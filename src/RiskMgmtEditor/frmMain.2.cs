@@ -938,5 +938,141 @@ namespace RiskMgmtEditor
                 txtActionVal2.Focus();
             }
         }
+    
+
+        /// <summary>
+        /// Disposes a control just taken out of its panel, with its children.
+        /// </summary>
+        private void ControlRemove(Control oControl)
+        {
+            oControl.Dispose();
+        }
+
+        private void pnlParsedRule_Click(object sender, EventArgs e)
+        {
+            tabRules_SelectedIndexChanged(sender, e);
+        }
+
+        private void pnlRawRule_Click(object sender, EventArgs e)
+        {
+            tabRules_SelectedIndexChanged(sender, e);
+        }
+
+        /// <summary>
+        /// A source whose ValueGroup is not -1 takes a value from that group's list.
+        /// </summary>
+        private void txtSource_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            DataRowView oItem = (DataRowView)txtSource.SelectedItem;
+            if (oItem == null || Convert.ToInt16(oItem["ValueGroup"]) == -1)
+            {
+                lstSourceValue.Visible = false;
+                txtSourceValue.Visible = false;
+                return;
+            }
+
+            DataTable oSourceVals = oDBSettings.getRiskOptions(Convert.ToInt16(oItem["ValueGroup"]));
+            lstSourceValue.DataSource = oSourceVals;
+            lstSourceValue.DisplayMember = "RiskDescription";
+            lstSourceValue.ValueMember = "Parameter";
+            if (oSourceVals.Rows.Count > 1)
+            {
+                lstSourceValue.SelectedItems.Clear();
+            }
+
+            string defaultVal = oSourceVals.Rows[0]["DefaultValue"].ToString();
+            txtSourceValue.Text = defaultVal != "0" ? defaultVal : string.Empty;
+            lstSourceValue.Visible = true;
+            txtSourceValue.Visible = true;
+        }
+
+        /// <summary>
+        /// Puts the default conditions saved under Settings > Conditions into the rule fields, in
+        /// the order RiskMgmtConditions.InitRiskOptions restores them: a source or an action
+        /// before its values. A value that is not in its list stops the restore.
+        /// </summary>
+        private void LoadDefaultConditions()
+        {
+            if (oSettingHT2 == null || !oSettingHT2.ContainsKey("Conditions"))
+            {
+                return;
+            }
+
+            ConditionSettings oConditions = (ConditionSettings)oSettingHT2["Conditions"];
+            try
+            {
+                if (oConditions.Parameter != string.Empty)
+                {
+                    foreach (string parameter in oConditions.Parameter.Split('|'))
+                    {
+                        txtParameter.SetSelected(valueListIndex(txtParameter, parameter), true);
+                    }
+                }
+
+                txtSource.SelectedValue = oConditions.Source;
+
+                if (oConditions.SourceParameters != string.Empty)
+                {
+                    foreach (string sourceParam in oConditions.SourceParameters.Split('|'))
+                    {
+                        txtSymbolType.SetSelected(valueListIndex(txtSymbolType, sourceParam), true);
+                    }
+                }
+
+                if (oConditions.ListSourceValue != string.Empty && lstSourceValue.Visible)
+                {
+                    foreach (string sourceValue in oConditions.ListSourceValue.Split('|'))
+                    {
+                        lstSourceValue.SetSelected(valueListIndex(lstSourceValue, sourceValue), true);
+                    }
+                }
+                txtSourceValue.Text = oConditions.TextSourceValue;
+
+                txtOperator.SelectedValue = oConditions.Operator;
+                txtValue.Text = oConditions.OperatorVal;
+                txtSecondValue.Text = oConditions.OperatorValSec;
+
+                txtAction.SelectedValue = oConditions.Action;
+                txtActionValue.SelectedValue = oConditions.ActionVal;
+                txtActionText.Text = oConditions.ActionText;
+
+                txtOperator2.SelectedValue = oConditions.Operator2;
+                txtValue2.Text = oConditions.OperatorVal2;
+                txtSecondValue2.Text = oConditions.OperatorValSec2;
+
+                txtAction2.SelectedValue = oConditions.Action2;
+                txtActionVal2.SelectedValue = oConditions.ActionVal2;
+                txtAction2Text.Text = oConditions.ActionText2;
+            }
+            catch
+            {
+            }
+        }
+
+        private void btnDuplicate_Click(object sender, EventArgs e)
+        {
+            userRules.pasteUserRisk(Convert.ToInt32(lastControl.Tag));
+            oSave.Enabled = true;
+            UpdateStatus(DataStatus.Changed);
+            RenderRules();
+        }
+
+        private void btnReset_Click(object sender, EventArgs e)
+        {
+            tabRules_SelectedIndexChanged(sender, e);
+            PopulateRuleOptions();
+        }
+
+        private void txtActionText_TextChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void txtAction2Text_TextChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void txtSymbolType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
     }
 }

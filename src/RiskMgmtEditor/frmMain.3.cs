@@ -968,5 +968,137 @@ namespace RiskMgmtEditor
 
             return null;
         }
+    
+
+        /// <summary>
+        /// Commits the loaded trader's changes, then shows the saved state and watches it.
+        /// </summary>
+        private void oSave_Click(object sender, System.EventArgs e)
+        {
+            new DBUpdate(UpdateType.RiskChange, new UpdatableRisk(userRules), authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+            new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(userTradingLevels), authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+            new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(userTradingPermissions), authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+
+            userRules.resetChangedRisks();
+            userTradingLevels.ResetChangedConditions();
+            userTradingPermissions.ResetChangedConditions();
+            this.RenderRules();
+            this.RenderTradingLevels();
+            this.RenderTradingPermissions();
+            oSave.Enabled = false;
+            this.UpdateStatus(DataStatus.Saved);
+            this.StartCompare();
+        }
+
+        /// <summary>
+        /// Drops unsaved changes and reads the trader again.
+        /// </summary>
+        private void oReload_Click(object sender, System.EventArgs e)
+        {
+            this.LoadUser(currUser, false);
+        }
+
+        /// <summary>
+        /// Copies the checked parts of the loaded trader's settings to each checked target trader.
+        /// </summary>
+        private void oCopyButton_Click(object sender, System.EventArgs e)
+        {
+            oCopy oCopyForm = new oCopy();
+            oCopyForm.authUser = authUser;
+            oCopyForm.currentTrader = currUser;
+            if (oCopyForm.ShowDialog() == DialogResult.OK)
+            {
+                int updated = 0;
+                foreach (string target in oCopyForm.oTargetTraders.CheckedItems)
+                {
+                    if (oCopyForm.chkCopyRules.Checked)
+                    {
+                        new DBUpdate(UpdateType.RiskChange, new UpdatableRisk(new UserRisks(target, oDBSettings), userRules.QueryAll()),
+                            authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+                    }
+                    if (oCopyForm.chkCopyTradingLevels.Checked)
+                    {
+                        UserConditions targetLevels = new UserConditions(target, Constants.TradingLevelsGroupID, Constants.DefaultTradingLevelCondition, oDBSettings);
+                        new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(targetLevels, userTradingLevels.QueryAll()),
+                            authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+                    }
+                    if (oCopyForm.chkCopyTradingPermissions.Checked)
+                    {
+                        UserConditions targetPermissions = new UserConditions(target, Constants.TradingPermissionsGroupID, Constants.DefaultTradingPermissionCondition, oDBSettings);
+                        new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(targetPermissions, userTradingPermissions.QueryAll()),
+                            authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+                    }
+                    updated++;
+                }
+                MessageBox.Show("Settings were copied to " + updated + " trader(s).", "Copy Settings",
+                    MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            oCopyForm.Dispose();
+        }
+
+        private void oTimeButton_Click(object sender, System.EventArgs e)
+        {
+            txtTradingLevelValue.Text = DateTime.Now.ToString("HH:mm");
+        }
+
+        /// <summary>
+        /// "Shares per Position" and "Shares Traded" take a shut-off level only; the other rule
+        /// types take both levels.
+        /// </summary>
+        private void cmbRulesLight_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            txtShutOffLevelLight.Text = txtTurnOnLevelLight.Text = string.Empty;
+            string rule = Convert.ToString(cmbRulesLight.SelectedItem);
+            txtShutOffLevelLight.Enabled = true;
+            txtTurnOnLevelLight.Enabled = rule != "Shares per Position" && rule != "Shares Traded";
+        }
+
+        private void cboTradingLevelRestrictionLight_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            if (cboTradingLevelRestrictionLight.SelectedItem == null)
+            {
+                return;
+            }
+            cboTradingLevelRestriction.SelectedIndex = FindConditionIndex(cboTradingLevelRestriction, cboTradingLevelRestrictionLight.SelectedItem.ToString());
+            oAdd.Enabled = lastControl != null;
+        }
+
+        private void cboTradingPermissionsLight_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            if (cboTradingPermissionsLight.SelectedItem == null)
+            {
+                return;
+            }
+            cboTradingPermissions.SelectedIndex = FindConditionIndex(cboTradingPermissions, cboTradingPermissionsLight.SelectedItem.ToString());
+            FillTradingPermissionRestrictionsLight();
+        }
+
+        private void oAdd_EnabledChanged(object sender, System.EventArgs e)
+        {
+        }
+
+        private void oDelete_EnabledChanged(object sender, System.EventArgs e)
+        {
+        }
+
+        private void oSave_EnabledChanged(object sender, System.EventArgs e)
+        {
+        }
+
+        private void oReload_EnabledChanged(object sender, System.EventArgs e)
+        {
+        }
+
+        private void statusTimer_Tick(object sender, System.EventArgs e)
+        {
+        }
+
+        private void cboTradingPermissionRestrictionLight_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+        }
+
+        private void txtTradingPermissionValueLight_KeyPress(object sender, KeyPressEventArgs e)
+        {
+        }
     }
 }

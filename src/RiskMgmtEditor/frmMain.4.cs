@@ -577,24 +577,7 @@ namespace RiskMgmtEditor
                 this.cboTradingPermissionsLight.Enabled = false;
                 this.txtTradingPermissionValueLight.Enabled = false;
                 this.cboTradingPermissionRestrictionLight.Enabled = false;
-                this.cboTradingPermissionRestrictionLight.Items.Clear();
-
-                foreach (String oPerm in this.tradingPermissionsRestrictionsLight)
-                {
-                    // Only Light restrictions that also exist in the full restriction combo are
-                    // offered.
-                    if (this.cboTradingPermissionRestriction.FindString(oPerm) != -1) this.cboTradingPermissionRestrictionLight.Items.Add(oPerm);
-                }
-                // With exactly one Light restriction the field is captioned "Value", otherwise
-                // "Stock".
-                if (this.cboTradingPermissionRestrictionLight.Items.Count == 1)
-                {
-                    this.label24.Text = "Value";
-                }
-                else
-                {
-                    this.label24.Text = "Stock";
-                }
+                FillTradingPermissionRestrictionsLight();
             }
 
             iTmp = this.tradingPermissionsTabControl.SelectedIndex;
@@ -701,6 +684,28 @@ namespace RiskMgmtEditor
             }
 		}
 		#endregion
+
+        private void FillTradingPermissionRestrictionsLight()
+        {
+            this.cboTradingPermissionRestrictionLight.Items.Clear();
+
+            foreach (String oPerm in this.tradingPermissionsRestrictionsLight)
+            {
+                // Only Light restrictions that also exist in the full restriction combo are
+                // offered.
+                if (this.cboTradingPermissionRestriction.FindString(oPerm) != -1) this.cboTradingPermissionRestrictionLight.Items.Add(oPerm);
+            }
+            // With exactly one Light restriction the field is captioned "Value", otherwise
+            // "Stock".
+            if (this.cboTradingPermissionRestrictionLight.Items.Count == 1)
+            {
+                this.label24.Text = "Value";
+            }
+            else
+            {
+                this.label24.Text = "Stock";
+            }
+        }
 
         #region Get Control
         /// <summary>

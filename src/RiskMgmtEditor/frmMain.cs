@@ -6,8 +6,11 @@ namespace RiskMgmtEditor
     using System.ComponentModel;
     using System.Data;
     using System.Drawing;
+    using System.IO;
+    using System.Text;
     using System.Threading;
     using System.Windows.Forms;
+    using System.Xml;
     using RiskMgmtLogic;
     using System.Linq;
 
@@ -741,5 +744,297 @@ namespace RiskMgmtEditor
 
             }
         }
+    
+
+        #region Second rule and visibility
+        private bool lblSecondValueVisible { set { lblSecondValue.Visible = value; } }
+        private bool txtSecondValueVisible { set { txtSecondValue.Visible = value; } }
+        private bool lblSecondValue2Visible { set { lblSecondValue2.Visible = value; } }
+        private bool txtSecondValue2Visible { set { txtSecondValue2.Visible = value; } }
+        private bool pictureBoxVisible { set { pictureBox.Visible = value; } }
+        private bool checkOvernightResetEnabled { set { checkOvernightReset.Enabled = value; } }
+
+        /// <summary>
+        /// The second-rule controls lie under rulesTabControl: expanding moves it down by
+        /// _secondRuleYOffset and shortens it by as much, collapsing puts it back.
+        /// </summary>
+        private void ExpandOrCollapseControlsForSecondRule()
+        {
+            _IsSecondRuleDisplayed = !_IsSecondRuleDisplayed;
+            int offset = _IsSecondRuleDisplayed ? _secondRuleYOffset : -_secondRuleYOffset;
+            rulesTabControl.Top += offset;
+            rulesTabControl.Height -= offset;
+        }
+
+        private void pictureBox_Click(object sender, EventArgs e)
+        {
+            ExpandOrCollapseControlsForSecondRule();
+        }
+        #endregion
+
+        #region Loading
+        /// <summary>
+        /// A root "Offices" node, a node per office and under it each of its traders once.
+        /// </summary>
+        private void LoadOfficesTradersTree()
+        {
+            Dictionary<string, OfficeData> offices = new Dictionary<string, OfficeData>();
+            oTraderTree.BeginUpdate();
+            oTraderTree.Nodes.Clear();
+            TreeNode root = new TreeNode("Offices");
+            root.Tag = "R";
+            oTraderTree.Nodes.Add(root);
+
+            DataView oView = new DataView(tblOfficeTraders);
+            oView.Sort = "GroupBelongsTo ASC, Trader ASC";
+            foreach (DataRowView oRow in oView)
+            {
+                string office = oRow["GroupBelongsTo"].ToString();
+                string trader = oRow["Trader"].ToString().Trim().ToUpper();
+                OfficeData officeData;
+                if (!offices.TryGetValue(office, out officeData))
+                {
+                    officeData = new OfficeData(Convert.ToInt32(oRow["OfficeID"]));
+                    offices.Add(office, officeData);
+                    TreeNode officeNode = new TreeNode(office);
+                    officeNode.Name = office;
+                    officeNode.Tag = "O";
+                    root.Nodes.Add(officeNode);
+                }
+                if (!officeData.HasTrader(trader))
+                {
+                    officeData.AddTrader(trader);
+                    TreeNode traderNode = new TreeNode(trader);
+                    traderNode.Tag = "T";
+                    root.Nodes[office].Nodes.Add(traderNode);
+                }
+            }
+            root.Expand();
+            oTraderTree.EndUpdate();
+        }
+
+        /// <summary>
+        /// Loads the rules, trading levels and trading permissions of a trader (or of an office,
+        /// whose settings carry the office name), renders them and starts the outdated watch.
+        /// newSelection is true when another trader is selected: the tabs go back to their first
+        /// page.
+        /// </summary>
+        private void LoadUser(string trader, bool newSelection)
+        {
+            currUser = trader;
+            userRules = new UserRisks(trader, oDBSettings);
+            userTradingLevels = new UserConditions(trader, Constants.TradingLevelsGroupID, Constants.DefaultTradingLevelCondition, oDBSettings);
+            userTradingPermissions = new UserConditions(trader, Constants.TradingPermissionsGroupID, Constants.DefaultTradingPermissionCondition, oDBSettings);
+
+            inProcess = true;
+            cboTradingLevels.DataSource = oDBSettings.GetConditions(Constants.TradingLevelsGroupID);
+            cboTradingLevels.DisplayMember = "RiskDescription";
+            cboTradingLevels.ValueMember = "Parameter";
+            cboTradingPermissions.DataSource = oDBSettings.GetConditions(Constants.TradingPermissionsGroupID);
+            cboTradingPermissions.DisplayMember = "RiskDescription";
+            cboTradingPermissions.ValueMember = "Parameter";
+            inProcess = false;
+
+            if (newSelection)
+            {
+                oRiskTabs.SelectedIndex = 0;
+                oRiskTabsLight.SelectedIndex = 0;
+            }
+            RenderRules();
+            RenderTradingLevels();
+            RenderTradingPermissions();
+
+            _bDuringLoad = true;
+            checkOvernightReset.Checked = Settings.GetSetting(trader, "OvernightReset") == "1";
+            _bDuringLoad = false;
+
+            oRiskTabs.Enabled = true;
+            oRiskTabsLight.Enabled = true;
+            oAdd.Enabled = true;
+            oCopyButton.Enabled = true;
+            oDelete.Enabled = false;
+            oSave.Enabled = false;
+            oReload.Enabled = false;
+            UpdateStatus(DataStatus.Current);
+            StartCompare();
+        }
+
+        /// <summary>
+        /// Watches the state just loaded or saved; PostUpdateStatus reports OUTDATED when another
+        /// admin changes it.
+        /// </summary>
+        private void StartCompare()
+        {
+            if (oThread != null)
+            {
+                oThread.Abort();
+            }
+            compareSettings = new CompareSettings(currUser, userTradingLevels.QueryAll(), userTradingPermissions.QueryAll(),
+                userRules.QueryAll(), new CompareStatus(PostUpdateStatus), oDBSettings);
+            oThread = new Thread(new ThreadStart(compareSettings.StartCompare));
+            oThread.IsBackground = true;
+            oThread.Start();
+        }
+
+        private void loadOffice(string office)
+        {
+            LoadUser(office, true);
+            currOffice = office;
+        }
+
+        private static string SettingsPath(string fileName)
+        {
+            return Path.GetDirectoryName(Application.ExecutablePath) + "\\" + fileName;
+        }
+
+        /// <summary>
+        /// Reads Settings.xml, which RiskMgmtAlerts.saveAlertSettings writes: alert type name to
+        /// its AlertMessageOption. showPopups is true when any of them wants pop-ups.
+        /// </summary>
+        private Hashtable loadAlertSettings(out bool showPopups)
+        {
+            Hashtable oHT = new Hashtable();
+            showPopups = false;
+            string path = SettingsPath("Settings.xml");
+            if (!File.Exists(path))
+            {
+                return oHT;
+            }
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.Load(path);
+            foreach (XmlNode node in xmlDoc.SelectNodes("/AlertSettings/alertsetting"))
+            {
+                AlertMessageOption option = new AlertMessageOption(node);
+                oHT[node.Attributes["name"].Value] = option;
+                if (option.PopupWindow)
+                {
+                    showPopups = true;
+                }
+            }
+            return oHT;
+        }
+
+        /// <summary>
+        /// Reads the default rule conditions that conditionSettings_Click writes.
+        /// </summary>
+        private Hashtable loadSettings()
+        {
+            Hashtable oHT = new Hashtable();
+            string path = SettingsPath("Conditions.xml");
+            if (File.Exists(path))
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc.Load(path);
+                oHT["Conditions"] = new ConditionSettings(xmlDoc.DocumentElement);
+            }
+            return oHT;
+        }
+
+        /// <summary>
+        /// Shows the editor (hidden in Alerts mode) and selects the trader.
+        /// </summary>
+        private void ShowTrader(string TraderID)
+        {
+            this.Show();
+            this.Activate();
+            TreeNode node = GetTraderNode(TraderID.Trim().ToUpper());
+            if (node != null)
+            {
+                oTraderTree.SelectedNode = node;
+            }
+        }
+
+        private void oTraderTree_BeforeSelect(object sender, TreeViewCancelEventArgs e)
+        {
+            if (oSave.Enabled && MessageBox.Show("The changes have not been saved. Drop them?", "Unsaved changes",
+                MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
+            {
+                e.Cancel = true;
+            }
+        }
+
+        private void checkOvernightReset_CheckedChanged(object sender, EventArgs e)
+        {
+            if (_bDuringLoad)
+            {
+                return;
+            }
+            Settings.SaveSetting(currUser, "OvernightReset", checkOvernightReset.Checked ? "1" : "0");
+        }
+        #endregion
+
+        #region Menus
+        private void oRealAlerts_Click(object sender, EventArgs e)
+        {
+            frmAlerts.Show();
+            frmAlerts.Activate();
+        }
+
+        private void mnuOverview_Click(object sender, EventArgs e)
+        {
+            frmOverview.Show();
+            frmOverview.Activate();
+        }
+
+        private void mnuQuit_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+        private void oRiskSettings_Click(object sender, EventArgs e)
+        {
+            frmAlerts.btnSettings_Click(sender, e);
+            oSettingHT = frmAlerts.oAlertSetting;
+        }
+
+        /// <summary>
+        /// The default rule conditions: saved beside the program and put into the rule fields.
+        /// </summary>
+        private void conditionSettings_Click(object sender, EventArgs e)
+        {
+            RiskMgmtConditions oConditions = new RiskMgmtConditions();
+            oConditions.oHT = oSettingHT2;
+            if (oConditions.ShowDialog() == DialogResult.OK)
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc.AppendChild(xmlDoc.ImportNode(((ConditionSettings)oSettingHT2["Conditions"]).ConvertClassToXml(), true));
+                xmlDoc.Save(SettingsPath("Conditions.xml"));
+                LoadDefaultConditions();
+            }
+            oConditions.Dispose();
+        }
+
+        private void oErrorScan_Click(object sender, EventArgs e)
+        {
+            DataTable damaged = oDBSettings.getDamagedTradingPermissions();
+            if (damaged.Rows.Count == 0)
+            {
+                MessageBox.Show("No damaged trading permissions were found.", "Error Scan",
+                    MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            StringBuilder sb = new StringBuilder();
+            foreach (DataRow oRow in damaged.Rows)
+            {
+                sb.Append(oRow["UserID"] + "\t" + oRow["UserKey"] + "\t" + oRow["UserValue"] + "\r\n");
+            }
+            MessageBox.Show(sb.ToString(), "Error Scan: damaged trading permissions",
+                MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        private void frmMain_Closing(object sender, CancelEventArgs e)
+        {
+            if (oSave.Enabled && MessageBox.Show("The changes have not been saved. Quit anyway?", "Quit",
+                MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+            {
+                e.Cancel = true;
+                return;
+            }
+            foreach (ConfigServerLogic csLogic in _csLogicMap.Values)
+            {
+                csLogic.Stop(true);
+            }
+        }
+        #endregion
     }
 }
