@@ -17,7 +17,7 @@ as_postgres() { runuser -u postgres -- psql -v ON_ERROR_STOP=1 -qtA "$@"; }
     || as_postgres -c "CREATE DATABASE riskmgmt OWNER riskmgmt"
 as_postgres -d riskmgmt -c "ALTER SCHEMA public OWNER TO riskmgmt"
 for f in "$root"/src/Database/*.sql; do
-    PGPASSWORD=riskmgmt psql -v ON_ERROR_STOP=1 -q -h 127.0.0.1 -U riskmgmt -d riskmgmt -f "$f" >/dev/null
+    PGOPTIONS="-c client_min_messages=warning" PGPASSWORD=riskmgmt psql -v ON_ERROR_STOP=1 -q -h 127.0.0.1 -U riskmgmt -d riskmgmt -f "$f" >/dev/null
 done
 
 start() { # name port

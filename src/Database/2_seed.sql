@@ -96,6 +96,8 @@ INSERT INTO tblconfig VALUES
 ('TRADER4', 'Risk|0', 'CMP.ACCOUNT-OPENPOSITIONS.E,F,O>=50:Alert:Too_many_positions'),
 ('TRADER4', 'Risk|1', 'CMP-MPNLLOST.W30>=1000:TradingLevel:7'),
 ('TRADER4', 'MasterTradingPermission', '1'),
+('TRADER4', 'SymbolTradingPermission', 'IBM:1'),
+('TRADER4', 'MasterSymbolTradingPermission', 'AAPL:0'),
 ('TRADER5', 'Risk|0', 'CMP-MPNL.E<-2000:TradingLevel:1'),
 -- the offices' own settings
 ('NYC', 'Risk|0', 'CMP-MPNL.E,F,O<=-1000:TradingLevel:1'),

@@ -1,0 +1,246 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using RiskMgmtLogic;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace RiskMgmtEditor.Tests
+{
+    /// <summary>
+    /// The editor's jobs against the running stand-ins, under Xvfb.
+    /// </summary>
+    public class EditorTests
+    {
+        private static string ConfigServerLog()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "ConfigServer.log")))
+                dir = Path.GetDirectoryName(dir);
+            using (StreamReader reader = new StreamReader(new FileStream(Path.Combine(dir, "stubs", "ConfigServer.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                return reader.ReadToEnd();
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void SelectingATraderShowsItsRulesLevelsPermissionsAndOvernightFlag()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Select("NYC/TRADER1");
+
+                Assert.Equal(3, editor.Labels("pnlParsedRules").Length);
+                Assert.Contains("CMP-SHARES-POS.E<>-99,99:SymbolTradingLevel:1", editor.Labels("pnlRawRules"));
+                Assert.Contains("IBM - No Trading", editor.Labels("pnlParsedTradingLevels"));
+                Assert.Contains("50000 - Blank Value Group", editor.Labels("pnlParsedTradingPermissions"));
+                Assert.True(editor.Field<CheckBox>("checkOvernightReset").Checked);
+                Assert.Equal("Current", editor.Field<StatusBarPanel>("statusPanel").Text);
+                Assert.False(editor.Field<Button>("oSave").Enabled);
+            }
+        }
+
+        [Fact]
+        public void AddedRuleIsSavedToTheDatabaseAndSentToTheConfigServer()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Select("CHI/TRADER5");
+                string rule = "CMP-MPNL.E<=-" + DateTime.Now.Ticks % 100000 + ":TradingLevel:1";
+                editor.EnterRule("MPNL", "E", "<=", rule.Substring(12, rule.IndexOf(':') - 12), "TradingLevel", "1");
+                int id = editor.Field<UserRisks>("userRules").getNewRiskID();
+                editor.Click("oAdd_Click");
+                Assert.Equal("Changed", editor.Field<StatusBarPanel>("statusPanel").Text);
+
+                editor.Click("oSave_Click");
+
+                Assert.Equal("Saved", editor.Field<StatusBarPanel>("statusPanel").Text);
+                Assert.False(editor.Field<Button>("oSave").Enabled);
+                Assert.Equal(rule, Settings.GetSetting("TRADER5", "Risk|" + id));
+                Assert.True(WaitFor(() => ConfigServerLog().Contains("TRADER5|%U|TRADER5|Risk|" + id + "|" + rule)));
+            }
+        }
+
+        [Fact]
+        public void UpdatesDeletesAndDuplicatesARule()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Select("NYC/TRADER1");
+                Label first = editor.Field<Panel>("pnlParsedRules").Controls.OfType<Label>().First(l => l.Text.StartsWith("If mp&&l"));
+
+                editor.Call("ruleLabel_Click", first, EventArgs.Empty);
+                Assert.Equal("Upd&ate", editor.Field<Button>("oAdd").Text);
+                Assert.Equal("-500", editor.Field<TextBox>("txtValue").Text);
+                editor.Field<TextBox>("txtValue").Text = "-600";
+                editor.Click("oAdd_Click");
+                Assert.Contains(editor.ParsedRules(), r => r.Contains("less or equals -600"));
+
+                first = editor.Field<Panel>("pnlParsedRules").Controls.OfType<Label>().First(l => l.Text.Contains("-600"));
+                editor.Call("ruleLabel_Click", first, EventArgs.Empty);
+                editor.Click("btnDuplicate_Click");
+                Assert.Equal(2, editor.ParsedRules().Count(r => r.Contains("-600")));
+
+                first = editor.Field<Panel>("pnlParsedRules").Controls.OfType<Label>().First(l => l.Text.Contains("-600"));
+                editor.Call("ruleLabel_Click", first, EventArgs.Empty);
+                editor.Click("oDelete_Click");
+                Assert.Single(editor.ParsedRules(), r => r.Contains("-600"));
+                Assert.True(editor.Field<Button>("oSave").Enabled);
+            }
+        }
+
+        [Fact]
+        public void SecondRuleIsAddedWithTheFirstAndItsControlsCollapse()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Select("NYC/TRADER1");
+                TabControl rules = editor.Field<TabControl>("rulesTabControl");
+                int top = rules.Top;
+                editor.Click("pictureBox_Click");
+                Assert.Equal(top + 130, rules.Top);
+
+                editor.EnterRule("MPNL", "E", "<=", "-900", "TradingLevel", "1");
+                editor.Field<ComboBox>("txtOperator2").SelectedValue = ">";
+                editor.Field<TextBox>("txtValue2").Text = "-100";
+                editor.Field<ComboBox>("txtAction2").SelectedValue = "TradingLevel";
+                editor.Field<ComboBox>("txtActionVal2").SelectedValue = "15";
+                editor.Click("oAdd_Click");
+
+                Assert.Contains(editor.ParsedRules(), r => r.Contains("less or equals -900 then set Trading Level to No Trading"));
+                Assert.Contains(editor.ParsedRules(), r => r.Contains("greater than -100 then set Trading Level to All Trading Allowed"));
+                Assert.Equal(top, rules.Top);
+            }
+        }
+
+        [Fact]
+        public void AddsATradingLevelValueAndATradingPermissionValueAndSavesThem()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Select("CHI/TRADER4");
+                editor.Field<TabControl>("oRiskTabs").SelectedIndex = 1;
+                editor.Field<ComboBox>("cboTradingLevels").SelectedValue = "SymbolTradingPermission";
+                Application.DoEvents();
+                string symbol = "S" + DateTime.Now.Ticks % 100000;
+                editor.Field<TextBox>("txtTradingLevelValue").Text = symbol;
+                editor.Field<ComboBox>("cboTradingLevelRestriction").SelectedValue = "7";
+                editor.Click("oAdd_Click");
+
+                editor.Field<TabControl>("oRiskTabs").SelectedIndex = 2;
+                editor.Field<ComboBox>("cboTradingPermissions").SelectedValue = "MasterSymbolTradingPermission";
+                Application.DoEvents();
+                editor.Field<TextBox>("txtTradingPermissionValue").Text = symbol;
+                editor.Field<ComboBox>("cboTradingPermissionRestriction").SelectedValue = "2";
+                editor.Click("oAdd_Click");
+                Assert.Contains(symbol + " - Closing Orders Only", editor.Labels("pnlParsedTradingLevels"));
+                editor.Click("oSave_Click");
+
+                Assert.EndsWith("*" + symbol + ":7", Settings.GetSetting("TRADER4", "SymbolTradingPermission"));
+                Assert.EndsWith("*" + symbol + ":2", Settings.GetSetting("TRADER4", "MasterSymbolTradingPermission"));
+            }
+        }
+
+        [Fact]
+        public void LightModeAddsAShutOffAndATurnOnRule()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Light))
+            {
+                editor.Select("NYC/TRADER1");
+                editor.Field<ComboBox>("cmbRulesLight").SelectedItem = "MP&L";
+                Assert.True(editor.Field<TextBox>("txtTurnOnLevelLight").Enabled);
+                editor.Field<TextBox>("txtShutOffLevelLight").Text = "-800";
+                editor.Field<TextBox>("txtTurnOnLevelLight").Text = "-200";
+                editor.Click("oAdd_Click");
+
+                Assert.Contains(editor.ParsedRules(), r => r.Contains("less or equals -800 then set Trading Level to No Trading"));
+                Assert.Contains(editor.ParsedRules(), r => r.Contains("greater than -200 then set Trading Level to All Trading Allowed"));
+
+                editor.Field<ComboBox>("cmbRulesLight").SelectedItem = "Shares Traded";
+                Assert.False(editor.Field<TextBox>("txtTurnOnLevelLight").Enabled);
+            }
+        }
+
+        [Fact]
+        public void ReloadDropsUnsavedChanges()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Select("NYC/TRADER1");
+                editor.Call("ruleLabel_Click", editor.Field<Panel>("pnlParsedRules").Controls.OfType<Label>().First(l => l.Text.Length > 0), EventArgs.Empty);
+                editor.Click("oDelete_Click");
+                Assert.Equal(2, editor.ParsedRules().Length);
+
+                editor.Click("oReload_Click");
+
+                Assert.Equal(3, editor.ParsedRules().Length);
+                Assert.False(editor.Field<Button>("oSave").Enabled);
+            }
+        }
+
+        [Fact]
+        public void SelectingAnOfficeShowsItsOwnSettings()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Select("NYC");
+
+                Assert.Equal(new[] { "If mp&&l (applies to equities/futures/options) less or equals -1000 then set Trading Level to No Trading" }, editor.ParsedRules());
+                Assert.Equal("NYC", editor.Field<string>("currOffice"));
+                Assert.False(editor.Field<CheckBox>("checkOvernightReset").Enabled);
+            }
+        }
+
+        [Fact]
+        public void OvernightResetFlagIsSavedForTheTrader()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Select("NYC/TRADER3");
+                editor.Field<CheckBox>("checkOvernightReset").Checked = true;
+                Assert.Equal("1", Settings.GetSetting("TRADER3", "OvernightReset"));
+                editor.Field<CheckBox>("checkOvernightReset").Checked = false;
+                Assert.Equal("0", Settings.GetSetting("TRADER3", "OvernightReset"));
+            }
+        }
+
+        [Fact]
+        public void AlertsWindowShowsAnInsertedAlert()
+        {
+            string alert = "MP&L <= -" + DateTime.Now.Ticks % 100000 + " -> TradingLevel:1";
+            using (SqlConnection cn = new SqlConnection(DBConnection.getConnection(ConnectionType.ProductionDB)))
+            {
+                cn.Open();
+                // Dated today after 06:00, where the alerts window starts reading.
+                SqlCommand cm = new SqlCommand("INSERT INTO tblalerts VALUES ('TRADER3', @time, @alert)", cn);
+                cm.Parameters.AddWithValue("@time", DateTime.Today.AddHours(12));
+                cm.Parameters.AddWithValue("@alert", alert);
+                cm.ExecuteNonQuery();
+            }
+
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Click("oRealAlerts_Click");
+                ListView alerts = (ListView)editor.Form.AlertsForm.Controls.Find("oLVAlerts", true)[0];
+
+                Assert.True(WaitFor(() => alerts.Items.Cast<ListViewItem>().Any(i => i.ToolTipText == alert)));
+                ListViewItem item = alerts.Items.Cast<ListViewItem>().First(i => i.ToolTipText == alert);
+                Assert.Equal("NYC", item.Text);
+                Assert.Equal("TRADER3", item.SubItems[1].Text);
+            }
+        }
+    }
+}
