@@ -618,6 +618,11 @@ namespace RiskMgmtEditor {
 			if (this.WindowState == FormWindowState.Minimized) {
 				return;
 			}
+			// A resize before Load (such as the font scaling at load) has no stored layout to
+			// measure against.
+			if (formSize.IsEmpty) {
+				return;
+			}
 			Control oForm = (Control)sender;
 			int widthDifference = oForm.Size.Width - formSize.Width;
 			int heightDifference = oForm.Size.Height - formSize.Height;

@@ -1069,7 +1069,16 @@ namespace RiskMgmtEditor
             {
                 return;
             }
-            cboTradingPermissions.SelectedIndex = FindConditionIndex(cboTradingPermissions, cboTradingPermissionsLight.SelectedItem.ToString());
+            int index = FindConditionIndex(cboTradingPermissions, cboTradingPermissionsLight.SelectedItem.ToString());
+            if (cboTradingPermissions.SelectedIndex != index)
+            {
+                cboTradingPermissions.SelectedIndex = index;
+            }
+            else if (cboTradingPermissionRestriction.Items.Count == 0)
+            {
+                // The same permission, but its restrictions were never loaded.
+                cboTradingPermissions_SelectedIndexChanged(cboTradingPermissions, e);
+            }
             FillTradingPermissionRestrictionsLight();
         }
 
