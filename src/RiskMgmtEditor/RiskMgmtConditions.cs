@@ -315,8 +315,15 @@ namespace RiskMgmtEditor
 
         private void oSource_SelectedIndexChanged(object sender, EventArgs e)
         {
-            DataRowView oItem = (DataRowView)((ComboBox)sender).SelectedItem;
+            ShowSourceValues((DataRowView)((ComboBox)sender).SelectedItem, oDBSettings, lstSourceValue, txtSourceValue);
+        }
 
+        /// <summary>
+        /// Shows the value list of a source whose ValueGroup is not -1; the editor's rule fields
+        /// use it too.
+        /// </summary>
+        internal static void ShowSourceValues(DataRowView oItem, RiskMgmtLogic.DBSettings oDBSettings, ListBox lstSourceValue, TextBox txtSourceValue)
+        {
             if (Convert.ToInt16(oItem["ValueGroup"]) == -1)
             {
                 lstSourceValue.Visible = false;

@@ -958,32 +958,12 @@ namespace RiskMgmtEditor
             tabRules_SelectedIndexChanged(sender, e);
         }
 
-        /// <summary>
-        /// A source whose ValueGroup is not -1 takes a value from that group's list.
-        /// </summary>
         private void txtSource_SelectedIndexChanged(object sender, EventArgs e)
         {
-            DataRowView oItem = (DataRowView)txtSource.SelectedItem;
-            if (oItem == null || Convert.ToInt16(oItem["ValueGroup"]) == -1)
+            if (txtSource.SelectedItem != null)
             {
-                lstSourceValue.Visible = false;
-                txtSourceValue.Visible = false;
-                return;
+                RiskMgmtConditions.ShowSourceValues((DataRowView)txtSource.SelectedItem, oDBSettings, lstSourceValue, txtSourceValue);
             }
-
-            DataTable oSourceVals = oDBSettings.getRiskOptions(Convert.ToInt16(oItem["ValueGroup"]));
-            lstSourceValue.DataSource = oSourceVals;
-            lstSourceValue.DisplayMember = "RiskDescription";
-            lstSourceValue.ValueMember = "Parameter";
-            if (oSourceVals.Rows.Count > 1)
-            {
-                lstSourceValue.SelectedItems.Clear();
-            }
-
-            string defaultVal = oSourceVals.Rows[0]["DefaultValue"].ToString();
-            txtSourceValue.Text = defaultVal != "0" ? defaultVal : string.Empty;
-            lstSourceValue.Visible = true;
-            txtSourceValue.Visible = true;
         }
 
         /// <summary>
