@@ -113,29 +113,21 @@ static class Requests
         return command;
     }
 
+    /// <summary>
+    /// The parameter types the program sends: strings (NVARCHAR), ints (INTN) and DateTime
+    /// (DATETIMN).
+    /// </summary>
     static object ReadValue(byte[] m, ref int pos, out NpgsqlDbType type)
     {
         byte typeId = m[pos++];
         switch (typeId)
         {
             case 0xE7: // NVARCHAR
-            case 0xA7: // VARCHAR
             {
                 type = NpgsqlDbType.Text;
-                ushort maxLength = BitConverter.ToUInt16(m, pos); pos += 2 + 5;
-                Encoding encoding = typeId == 0xE7 ? Encoding.Unicode : Encoding.Latin1;
-                if (maxLength == 0xFFFF) return ReadPlp(m, ref pos, encoding);
+                pos += 2 + 5; // max length, collation
                 ushort length = BitConverter.ToUInt16(m, pos); pos += 2;
                 if (length == 0xFFFF) return DBNull.Value;
-                string s = encoding.GetString(m, pos, length); pos += length;
-                return s;
-            }
-            case 0x63: // NTEXT
-            {
-                type = NpgsqlDbType.Text;
-                pos += 4 + 5;
-                int length = BitConverter.ToInt32(m, pos); pos += 4;
-                if (length < 0) return DBNull.Value;
                 string s = Encoding.Unicode.GetString(m, pos, length); pos += length;
                 return s;
             }
@@ -155,24 +147,6 @@ static class Requests
                 pos += length;
                 return v;
             }
-            case 0x68: // BITN
-            {
-                type = NpgsqlDbType.Boolean;
-                pos++;
-                int length = m[pos++];
-                object v = length == 0 ? DBNull.Value : m[pos] != 0;
-                pos += length;
-                return v;
-            }
-            case 0x6D: // FLTN
-            {
-                type = NpgsqlDbType.Double;
-                pos++;
-                int length = m[pos++];
-                object v = length == 0 ? DBNull.Value : length == 4 ? BitConverter.ToSingle(m, pos) : BitConverter.ToDouble(m, pos);
-                pos += length;
-                return v;
-            }
             case 0x6F: // DATETIMN
             {
                 type = NpgsqlDbType.Timestamp;
@@ -187,20 +161,6 @@ static class Requests
             default:
                 throw new NotSupportedException("TDS type 0x" + typeId.ToString("X2"));
         }
-    }
-
-    static object ReadPlp(byte[] m, ref int pos, Encoding encoding)
-    {
-        ulong total = BitConverter.ToUInt64(m, pos); pos += 8;
-        if (total == ulong.MaxValue) return DBNull.Value;
-        var bytes = new MemoryStream();
-        while (true)
-        {
-            int chunk = BitConverter.ToInt32(m, pos); pos += 4;
-            if (chunk == 0) break;
-            bytes.Write(m, pos, chunk); pos += chunk;
-        }
-        return encoding.GetString(bytes.ToArray());
     }
 }
 
@@ -248,13 +208,11 @@ static class Tokens
         return ((MemoryStream)o.BaseStream).ToArray();
     }
 
-    enum Kind { Text, Int, BigInt, Float, Bit, DateTime }
+    enum Kind { Text, Int, Float, DateTime }
 
     static Kind KindOf(Type t) =>
         t == typeof(int) || t == typeof(short) ? Kind.Int :
-        t == typeof(long) ? Kind.BigInt :
         t == typeof(double) || t == typeof(float) || t == typeof(decimal) ? Kind.Float :
-        t == typeof(bool) ? Kind.Bit :
         t == typeof(DateTime) ? Kind.DateTime : Kind.Text;
 
     /// <summary>COLMETADATA and a ROW token per row of the reader's current result.</summary>
@@ -271,9 +229,7 @@ static class Tokens
             {
                 case Kind.Text: o.Write(new byte[] { 0xE7, 0x40, 0x1F }); o.Write(Collation); break;
                 case Kind.Int: o.Write(new byte[] { 0x26, 0x04 }); break;
-                case Kind.BigInt: o.Write(new byte[] { 0x26, 0x08 }); break;
                 case Kind.Float: o.Write(new byte[] { 0x6D, 0x08 }); break;
-                case Kind.Bit: o.Write(new byte[] { 0x68, 0x01 }); break;
                 case Kind.DateTime: o.Write(new byte[] { 0x6F, 0x08 }); break;
             }
             string name = reader.GetName(i);
@@ -299,14 +255,8 @@ static class Tokens
                     case Kind.Int:
                         if (isNull) o.Write((byte)0); else { o.Write((byte)4); o.Write(Convert.ToInt32(v)); }
                         break;
-                    case Kind.BigInt:
-                        if (isNull) o.Write((byte)0); else { o.Write((byte)8); o.Write(Convert.ToInt64(v)); }
-                        break;
                     case Kind.Float:
                         if (isNull) o.Write((byte)0); else { o.Write((byte)8); o.Write(Convert.ToDouble(v)); }
-                        break;
-                    case Kind.Bit:
-                        if (isNull) o.Write((byte)0); else { o.Write((byte)1); o.Write((byte)((bool)v ? 1 : 0)); }
                         break;
                     case Kind.DateTime:
                         if (isNull) { o.Write((byte)0); break; }
