@@ -358,6 +358,7 @@ namespace RiskMgmtEditor
             }
 
             lstSourceValue.Visible = true;
+            txtSourceValue.Visible = true;
         }
 
         private void oOperators_SelectedIndexChanged(object sender, EventArgs e)

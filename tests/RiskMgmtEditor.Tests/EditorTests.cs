@@ -59,8 +59,13 @@ namespace RiskMgmtEditor.Tests
             using (Editor editor = new Editor(ApplicationInstanceMode.Full))
             {
                 editor.Select("CHI/TRADER5");
-                string rule = "CMP-MPNL.E<=-" + DateTime.Now.Ticks % 100000 + ":TradingLevel:1";
-                editor.EnterRule("MPNL", "E", "<=", rule.Substring(12, rule.IndexOf(':') - 12), "TradingLevel", "1");
+                string rule = "CMP-MPNLLOST.W15>=" + DateTime.Now.Ticks % 100000 + ":TradingLevel:7";
+                editor.EnterRule("MPNLLOST", "E", ">=", rule.Substring(18, rule.IndexOf(':') - 18), "TradingLevel", "7");
+                editor.Field<ListBox>("txtSymbolType").SelectedItems.Clear();
+                TextBox window = editor.Field<TextBox>("txtSourceValue");
+                Assert.True(window.Visible);
+                window.Text = "15";
+                editor.Field<ListBox>("lstSourceValue").SetSelected(0, true);
                 int id = editor.Field<UserRisks>("userRules").getNewRiskID();
                 editor.Click("oAdd_Click");
                 Assert.Equal("Changed", editor.Field<StatusBarPanel>("statusPanel").Text);
