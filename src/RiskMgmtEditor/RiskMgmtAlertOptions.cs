@@ -298,11 +298,15 @@ namespace RiskMgmtEditor {
 			oAlertTypes.DataSource = oDT;
 
 			// Assigning DataSource above already raised SelectedIndexChanged while currentItem was
-			// still empty, so that event did nothing. Items[0] expects the table to hold at least
-			// one row and throws otherwise.
+			// still empty, so that event did nothing, and index 0 raises none: the first item's
+			// stored options are shown here. Items[0] expects the table to hold at least one row
+			// and throws otherwise.
 			DataRowView item = (DataRowView)oAlertTypes.Items[0];
 			currentItem = item["Parameter"].ToString();
 			oAlertTypes.SelectedIndex = 0;
+			if(oHT.ContainsKey(currentItem)) {
+				setCustom((AlertMessageOption)oHT[currentItem]);
+			}
 
 			//Clear out variables
 			oDB = null;

@@ -25,6 +25,8 @@ namespace RiskMgmtEditor {
 		private Alerts oAlertRetriever = null;
 		private DataTable oTable = null;
 		private DataSet oAlertsDS = null;
+		// Guards the staging and accumulated tables between the retriever and the timer.
+		private readonly object alertsLock = new object();
 		private bool blnCurrent = true;
 		private bool initialLoad = true;
 		public Hashtable oAlertSetting = null;
@@ -51,7 +53,7 @@ namespace RiskMgmtEditor {
 
 		
 		[System.Runtime.InteropServices.DllImport ("winmm.dll", EntryPoint = "PlaySound")]
-		public static extern long PlaySound(string lpszName, long hModule, long dwFlags); 
+		public static extern bool PlaySound(string lpszName, IntPtr hModule, int dwFlags); 
 		public DBSettings oDB = null;
 		private System.Windows.Forms.SplitContainer splitContainer1;
 		private System.Windows.Forms.Panel pnlMainData;
@@ -364,8 +366,9 @@ namespace RiskMgmtEditor {
 
 		/// <summary>
 		/// Receives each batch from the Alerts retriever. It fills only the staging table oTable,
-		/// which is cleared on every call. The accumulated Alerts table is merged later by the
-		/// timer on the UI thread.
+		/// which is cleared once the timer has shown and merged it; until then a new batch is
+		/// added to the rows still staged. The accumulated Alerts table is merged later by the
+		/// timer on the UI thread, under the same lock.
 		/// </summary>
 		public void addAlerts(DataTable oAlertsTable) {
 			int TotalRows;
@@ -375,8 +378,11 @@ namespace RiskMgmtEditor {
 			int newAlerts = 0;
 
 			TotalRows = oAlertsTable.Rows.Count;
+			lock (alertsLock)
 			try {
-                oTable.Rows.Clear();
+				if (blnCurrent) {
+					oTable.Rows.Clear();
+				}
 				
 				// Rows for traders not in oOfficeTraders are dropped, because the office for each
 				// row comes from that table.
@@ -385,13 +391,14 @@ namespace RiskMgmtEditor {
 					oAlertsTable.Rows[currentRow]["UserID"].ToString() + "'");
 					if (SelectedRows.GetLength(0) > 0) {
 						// A row counts as a duplicate when trader, time and alert text all match a
-						// row already accumulated, so a batch that repeats earlier rows adds
-						// nothing. Quotes in the alert text are doubled so the filter expression
-						// stays valid.
-						if (oAlertsDS.Tables["Alerts"].Select ("Trader='" +
+						// row already accumulated or still staged, so a batch that repeats earlier
+						// rows adds nothing. Quotes in the alert text are doubled so the filter
+						// expression stays valid.
+						string oFilter = "Trader='" +
 							oAlertsTable.Rows[currentRow]["UserID"].ToString() +
 							"' AND Time='" + oAlertsTable.Rows[currentRow]["AlertTime"].ToString() +
-							"' AND Alert='" + oAlertsTable.Rows[currentRow]["UserValue"].ToString().Replace("'","''") + "'").GetLength(0) == 0){
+							"' AND Alert='" + oAlertsTable.Rows[currentRow]["UserValue"].ToString().Replace("'","''") + "'";
+						if (oAlertsDS.Tables["Alerts"].Select (oFilter).GetLength(0) == 0 && oTable.Select (oFilter).GetLength(0) == 0){
 							NewRow = oTable.NewRow();
 							NewRow["Office"] = SelectedRows[0]["GroupBelongsTo"].ToString();
 							NewRow["Trader"] = oAlertsTable.Rows[currentRow]["UserID"].ToString();
@@ -509,7 +516,7 @@ namespace RiskMgmtEditor {
 						oOfficeNodeIndex = oAlertTraders.Nodes[0].Nodes.Add(oOT);
 					}
 					// A trader is listed once, under the first office it appears with.
-					if (!oTraders.Contains(oR["Trader"].ToString())) {
+					if (!oTraders.Contains(oR["Trader"].ToString().Trim())) {
 						oTraders.Add(oR["Trader"].ToString().Trim());
 						oOT = new TreeNode();
 						oOT.Tag = "T";
@@ -745,8 +752,6 @@ namespace RiskMgmtEditor {
 					if (tmpAMC.PopupWindow && chkShowPopups.Checked)
 					{
 						try {
-							msgType = oDB.retrieveFullAlertMessage(oR["Alert"].ToString().Substring(oR["Alert"].ToString().IndexOf("-> ") + 3).Trim());
-							this.oAlertNotify.Text = "Trader: " + oR["Trader"].ToString() + " Action:" + msgType;
 							StringBuilder msg = new StringBuilder("The following event has occured:\r\n\r\n");
 							msg.Append("Trader ID: " + oR["Trader"].ToString() + "\r\n");
 							msg.Append("Office: " + oR["Office"].ToString() + "\r\n");
@@ -836,9 +841,11 @@ namespace RiskMgmtEditor {
 
 		/// <summary>
 		/// Runs every 2500 ms on the UI thread. The order matters. addLVAlerts appends the staging
-		/// rows first, and the merge into the accumulated set follows. Both use the same batch.
+		/// rows first, and the merge into the accumulated set follows. Both use the same batch,
+		/// which addAlerts cannot change or add to meanwhile.
 		/// </summary>
 		private void oLVTimer_Tick(object sender, System.EventArgs e) {
+			lock (alertsLock)
 			if (blnCurrent == false) {
 				this.addLVAlerts();
 				this.oAlertsDS.Merge(this.oTable);
@@ -926,7 +933,7 @@ namespace RiskMgmtEditor {
 			try {
 				if(soundPlayed == false) {
 					soundPlayed = true;
-					PlaySound(wavFile, 0, SND_FILENAME | SND_ASYNC);
+					PlaySound(wavFile, IntPtr.Zero, SND_FILENAME | SND_ASYNC);
 				}
 			}
 			catch {
@@ -1002,14 +1009,14 @@ namespace RiskMgmtEditor {
         }
 
         /// <summary>
-        /// The dialog edits the same Hashtable instance. It is reassigned and saved only on OK.
+        /// The dialog edits a copy of the Hashtable, which is taken and saved only on OK.
         /// </summary>
         internal void btnSettings_Click(object sender, EventArgs e)
         {
             try
             {
                 RiskMgmtAlertOptions settings = new RiskMgmtAlertOptions();
-                settings.oHT = oAlertSetting;
+                settings.oHT = (Hashtable)oAlertSetting.Clone();
                 if (settings.ShowDialog() == DialogResult.OK)
                 {
                     oAlertSetting = settings.oHT;

@@ -84,8 +84,8 @@ namespace RiskMgmtEditor
             oParamList.DisplayMember = "RiskDescription";
             oParamList.ValueMember = "Parameter";
 
-            oSource.Sorted = true;
-            oSource.DataSource = oDS.Tables["Source"].Copy();
+            // A bound combo cannot sort itself, so the view hands it the sources sorted.
+            oSource.DataSource = new DataView(oDS.Tables["Source"].Copy(), "", "RiskDescription", DataViewRowState.CurrentRows);
             oSource.DisplayMember = "RiskDescription";
             oSource.ValueMember = "Parameter";
 
@@ -431,9 +431,13 @@ namespace RiskMgmtEditor
                     oConditions.Source = oItem["Parameter"].ToString();
 
                 oConditions.ListSourceValue = "";
-                foreach (DataRowView drv in lstSourceValue.SelectedItems)
+                // A hidden list belongs to an earlier source, so its selections are not saved.
+                if (lstSourceValue.Visible)
                 {
-                    oConditions.ListSourceValue += drv["Parameter"].ToString() + "|";
+                    foreach (DataRowView drv in lstSourceValue.SelectedItems)
+                    {
+                        oConditions.ListSourceValue += drv["Parameter"].ToString() + "|";
+                    }
                 }
 
                 oConditions.ListSourceValue = oConditions.ListSourceValue.TrimEnd('|');

@@ -449,6 +449,8 @@ namespace RiskMgmtEditor
             SizeF rectSize = new SizeF();
 
             rectSize = e.MeasureString(labelText, oFont, labelWidth);
+            // Every caller hands in a CreateGraphics made for this one measurement.
+            e.Dispose();
 
             return rectSize.Height;
         }

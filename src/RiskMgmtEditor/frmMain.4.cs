@@ -489,15 +489,15 @@ namespace RiskMgmtEditor
                         this.txtTradingLevelValue.Enabled = false;
                         this.oTimeButton.Enabled = false;
                         this.cboTradingLevelRestriction.Enabled = true;
-                        // The detail text is split on "," and only the first segment is parsed.
-                        // For "100 - Allow, x" the value box gets "100" and the combo is matched
-                        // to "Allow". The value is cut from the full text, at the separator's
-                        // position in that first segment.
+                        // The value is the text before the first " - ", commas included; the
+                        // restriction after it is split on "," and only its first segment is
+                        // matched. For "1,000 - Allow, x" the value box gets "1,000" and the combo
+                        // is matched to "Allow".
                         if (control.Text.IndexOf(" -") > 0)
                         {
-                            string[] stringparser = control.Text.Split(',');
-                            this.txtTradingLevelValue.Text = control.Text.Substring(0, stringparser[0].IndexOf(" - "));
-                            this.cboTradingLevelRestriction.SelectedIndex = FindConditionIndex(this.cboTradingLevelRestriction, stringparser[0].Substring(stringparser[0].IndexOf(" - ") + " - ".Length));
+                            string[] stringparser = control.Text.Substring(control.Text.IndexOf(" - ") + " - ".Length).Split(',');
+                            this.txtTradingLevelValue.Text = control.Text.Substring(0, control.Text.IndexOf(" - "));
+                            this.cboTradingLevelRestriction.SelectedIndex = FindConditionIndex(this.cboTradingLevelRestriction, stringparser[0]);
                         }
                         else
                         {
@@ -625,9 +625,9 @@ namespace RiskMgmtEditor
 
                         if (control.Text.IndexOf(" -") > 0)
                         {
-                            string[] stringparser = control.Text.Split(',');
-                            this.txtTradingPermissionValue.Text = control.Text.Substring(0, stringparser[0].IndexOf(" - "));
-                            this.cboTradingPermissionRestriction.SelectedIndex = FindConditionIndex(this.cboTradingPermissionRestriction, stringparser[0].Substring(stringparser[0].IndexOf(" - ") + " - ".Length));
+                            string[] stringparser = control.Text.Substring(control.Text.IndexOf(" - ") + " - ".Length).Split(',');
+                            this.txtTradingPermissionValue.Text = control.Text.Substring(0, control.Text.IndexOf(" - "));
+                            this.cboTradingPermissionRestriction.SelectedIndex = FindConditionIndex(this.cboTradingPermissionRestriction, stringparser[0]);
                         }
                         else
                         {

@@ -273,8 +273,12 @@ namespace RiskMgmtEditor
                 e_Form.AuthUser = user;          
                 // PerformInitializations must run before Application.Run, because in Alerts mode
                 // AlertsForm is the alerts form created there, and it becomes the message-loop
-                // form while frmMain is never shown through Run.
-                e_Form.PerformInitializations();                
+                // form while frmMain is never shown through Run. When it fails there is nothing to
+                // run.
+                if (!e_Form.PerformInitializations())
+                {
+                    return;
+                }
                 if (mode == ApplicationInstanceMode.Alerts)
                 {
                     System.Windows.Forms.Application.Run(e_Form.AlertsForm);
@@ -434,10 +438,10 @@ namespace RiskMgmtEditor
 
         /// <summary>
         /// This loads office traders and settings and creates the alerts and overview forms that
-        /// share the same DBSettings and traders table. A failure shows the fatal error and calls
-        /// Application.Exit, but Main still goes on to call Application.Run afterwards.
+        /// share the same DBSettings and traders table. A failure shows the fatal error and returns
+        /// false, so Main ends before Application.Run.
         /// </summary>
-        public void PerformInitializations()
+        public bool PerformInitializations()
         {
             try
             {
@@ -467,13 +471,14 @@ namespace RiskMgmtEditor
                 oCurrentStatus.ShowPanels = true;
 
                 oChangesQueue = new Queue();
+                return true;
             }
             catch
             {
                 MessageBox.Show("Fatal database error. Cannot proceed.", "Database error"
                     , MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Application.Exit();
-                return;
+                return false;
             }
         }
 

@@ -513,12 +513,13 @@ namespace RiskMgmtEditor
 					// Quotes are doubled for the RowFilter string literal, so an office a'b is
 					// filtered as 'a''b'.
 					oView.RowFilter = "GroupBelongsTo='" + this.oOffices.Items[this.oldOfficeIndex].ToString().Replace("'", "''") + "'";
-					
-					if(this.oldFirmIndex > 0)
-					{
-						oFirmFilter = this.oFirm.Items[this.oldFirmIndex].ToString();
-						oView.RowFilter = oView.RowFilter + " AND MPID='" + oFirmFilter.Replace("'", "''") + "'";
-					}
+				}
+
+				// The firm filter stays whichever office is chosen, All included.
+				if(this.oldFirmIndex > 0)
+				{
+					oFirmFilter = this.oFirm.Items[this.oldFirmIndex].ToString();
+					oView.RowFilter = (this.oldOfficeIndex > 0 ? oView.RowFilter + " AND " : "") + "MPID='" + oFirmFilter.Replace("'", "''") + "'";
 				}
 
 				//
@@ -554,10 +555,11 @@ namespace RiskMgmtEditor
 						
 						if(oFirmFilter == oCurrentFirm)
 						{
-							this.oFirm.SelectedItem = this.oFirm.Items.Count - 1;
 							// The kept firm sits at a new position in the rebuilt list, so the
-							// stored index moves with it.
+							// stored index moves with it, before the selection so that the
+							// firm handler finds nothing changed.
 							this.oldFirmIndex = this.oFirm.Items.Count - 1;
+							this.oFirm.SelectedIndex = this.oldFirmIndex;
 						}
 					}
 				}
@@ -593,13 +595,14 @@ namespace RiskMgmtEditor
 				if(this.oldFirmIndex > 0)
 				{
 					oView.RowFilter = "MPID='" + this.oFirm.Items[this.oldFirmIndex].ToString().Replace("'", "''") + "'";
+				}
 
-					if(this.oldOfficeIndex > 0)
-					{
-                        oOfficeFilter = this.oOffices.Items[this.oldOfficeIndex].ToString();
-						oView.RowFilter = oView.RowFilter + " AND GroupBelongsTo='" + 
-                            oOfficeFilter.Replace("'", "''") + "'";
-					}
+				// The office filter stays whichever firm is chosen, All included.
+				if(this.oldOfficeIndex > 0)
+				{
+                    oOfficeFilter = this.oOffices.Items[this.oldOfficeIndex].ToString();
+					oView.RowFilter = (this.oldFirmIndex > 0 ? oView.RowFilter + " AND " : "") + "GroupBelongsTo='" + 
+                        oOfficeFilter.Replace("'", "''") + "'";
 				}
 
 				//
@@ -636,10 +639,11 @@ namespace RiskMgmtEditor
 						
 						if(oOfficeFilter == oCurrentOffice)
 						{
-							this.oOffices.SelectedItem = this.oOffices.Items.Count - 1;
 							// The kept office sits at a new position in the rebuilt list, so the
-							// stored index moves with it.
+							// stored index moves with it, before the selection so that the
+							// office handler finds nothing changed.
 							this.oldOfficeIndex = this.oOffices.Items.Count - 1;
+							this.oOffices.SelectedIndex = this.oldOfficeIndex;
 						}
 					}
 				}

@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using RiskMgmtLogic;
@@ -34,6 +37,39 @@ namespace RiskMgmtEditor.Tests
                 Thread.Sleep(100);
             }
             return condition();
+        }
+
+        private static T FieldOf<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
+        /// Runs action on the dialog of type T once its modal loop shows it; the action closes it.
+        /// </summary>
+        private static void OnDialog<T>(Action<T> action) where T : Form
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                action(dialog);
+            };
+            timer.Start();
+        }
+
+        private static DataTable AlertBatch(params object[] userTimeValue)
+        {
+            DataTable batch = new DataTable();
+            batch.Columns.Add("UserID");
+            batch.Columns.Add("AlertTime", typeof(DateTime));
+            batch.Columns.Add("UserValue");
+            for (int i = 0; i < userTimeValue.Length; i += 3)
+                batch.Rows.Add(userTimeValue[i], userTimeValue[i + 1], userTimeValue[i + 2]);
+            return batch;
         }
 
         [Fact]
@@ -245,6 +281,160 @@ namespace RiskMgmtEditor.Tests
                 ListViewItem item = alerts.Items.Cast<ListViewItem>().First(i => i.ToolTipText == alert);
                 Assert.Equal("NYC", item.Text);
                 Assert.Equal("TRADER3", item.SubItems[1].Text);
+            }
+        }
+
+        [Fact]
+        public void ClickingALevelOrPermissionWhoseValueHasACommaFillsItsFields()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Select("NYC/TRADER1");
+                editor.Field<TabControl>("oRiskTabs").SelectedIndex = 1;
+                editor.Field<ComboBox>("cboTradingLevels").SelectedValue = "SymbolTradingPermission";
+                Application.DoEvents();
+                editor.Field<TextBox>("txtTradingLevelValue").Text = "1,000";
+                editor.Field<ComboBox>("cboTradingLevelRestriction").SelectedValue = "7";
+                editor.Click("oAdd_Click");
+                Label level = editor.Field<Panel>("pnlParsedTradingLevels").Controls.OfType<Label>().First(l => l.Text == "1,000 - Closing Orders Only");
+                editor.Field<TextBox>("txtTradingLevelValue").Text = "";
+                editor.Call("tradingLevelLabel_Click", level, EventArgs.Empty);
+                Assert.Equal("1,000", editor.Field<TextBox>("txtTradingLevelValue").Text);
+                Assert.Equal("Closing Orders Only", editor.Field<ComboBox>("cboTradingLevelRestriction").Text);
+
+                editor.Field<TabControl>("oRiskTabs").SelectedIndex = 2;
+                editor.Field<ComboBox>("cboTradingPermissions").SelectedValue = "MaximumOrderValue";
+                Application.DoEvents();
+                editor.Field<TextBox>("txtTradingPermissionValue").Text = "2,500";
+                editor.Field<ComboBox>("cboTradingPermissionRestriction").SelectedValue = "0";
+                editor.Click("oAdd_Click");
+                Label permission = editor.Field<Panel>("pnlParsedTradingPermissions").Controls.OfType<Label>().First(l => l.Text == "2,500 - Blank Value Group");
+                editor.Call("tradingPermissionLabel_Click", permission, EventArgs.Empty);
+                Assert.Equal("2,500", editor.Field<TextBox>("txtTradingPermissionValue").Text);
+            }
+        }
+
+        [Fact]
+        public void CopyDialogKeepsTheOtherFilterWhenTheOfficeOrFirmChanges()
+        {
+            using (oCopy copy = new oCopy())
+            {
+                copy.authUser = "ADMIN";
+                copy.currentTrader = "TRADER1";
+                copy.Show();
+                ComboBox offices = FieldOf<ComboBox>(copy, "oOffices");
+                ComboBox firms = FieldOf<ComboBox>(copy, "oFirm");
+
+                offices.SelectedItem = "NYC";
+                firms.SelectedItem = "FIRMA";
+                Assert.Equal("NYC", offices.SelectedItem);
+
+                offices.SelectedIndex = 0;
+                Assert.Equal(new[] { "TRADER2", "TRADER3" }, copy.oTargetTraders.Items.Cast<string>());
+                Assert.Equal("FIRMA", firms.SelectedItem);
+            }
+        }
+
+        [Fact]
+        public void RiskAlertOptionsShowTheFirstTypesStoredOptionsAndCancelKeepsThem()
+        {
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                RiskMgmtAlerts alerts = (RiskMgmtAlerts)editor.Form.AlertsForm;
+                AlertMessageOption stored = new AlertMessageOption(Color.Red, SystemFonts.DefaultFont, "", false, false, false, true);
+                alerts.oAlertSetting = new Hashtable { { "Alert", stored } };
+                string firstType = null;
+                bool popupShown = false;
+                OnDialog<RiskMgmtAlertOptions>(dialog =>
+                {
+                    ListBox types = FieldOf<ListBox>(dialog, "oAlertTypes");
+                    firstType = ((DataRowView)types.SelectedItem)["Parameter"].ToString();
+                    popupShown = FieldOf<CheckBox>(dialog, "chkShowPopupWindow").Checked;
+                    FieldOf<Button>(dialog, "oResetChanges").PerformClick();
+                    types.SelectedIndex = 1;
+                    FieldOf<Button>(dialog, "oCancel").PerformClick();
+                });
+
+                editor.Click("oRiskSettings_Click");
+
+                Assert.Equal("Alert", firstType);
+                Assert.True(popupShown);
+                Assert.Same(stored, alerts.oAlertSetting["Alert"]);
+                Assert.Single(alerts.oAlertSetting.Keys);
+            }
+        }
+
+        [Fact]
+        public void ConditionsDialogSavesNoListValuesForASourceWithoutThem()
+        {
+            string saved = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Conditions.xml");
+            try
+            {
+                using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+                {
+                    OnDialog<RiskMgmtConditions>(dialog =>
+                    {
+                        ComboBox source = FieldOf<ComboBox>(dialog, "oSource");
+                        source.SelectedValue = "MPNLLOST";
+                        FieldOf<ListBox>(dialog, "lstSourceValue").SetSelected(0, true);
+                        source.SelectedValue = "MPNL";
+                        FieldOf<Button>(dialog, "btnOK").PerformClick();
+                    });
+
+                    editor.Click("conditionSettings_Click");
+
+                    ConditionSettings conditions = (ConditionSettings)editor.Field<Hashtable>("oSettingHT2")["Conditions"];
+                    Assert.Equal("MPNL", conditions.Source);
+                    Assert.Equal("", conditions.ListSourceValue);
+                }
+            }
+            finally
+            {
+                File.Delete(saved);
+            }
+        }
+
+        [Fact]
+        public void TwoAlertBatchesBeforeATimerTickAreBothShownOnce()
+        {
+            long n = DateTime.Now.Ticks % 100000;
+            string first = "MP&L <= -" + n + " -> TradingLevel:1", repeated = "MP&L <= -1" + n + " -> TradingLevel:1", second = "MP&L <= -2" + n + " -> TradingLevel:1";
+            DateTime time = DateTime.Today.AddHours(12);
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Click("oRealAlerts_Click");
+                RiskMgmtAlerts alerts = (RiskMgmtAlerts)editor.Form.AlertsForm;
+                ListView list = FieldOf<ListView>(alerts, "oLVAlerts");
+
+                // The retriever hands on its last alert again with the next batch.
+                alerts.addAlerts(AlertBatch("TRADER1", time, first, "TRADER2", time.AddSeconds(5), repeated));
+                alerts.addAlerts(AlertBatch("TRADER2", time.AddSeconds(5), repeated, "TRADER3", time.AddSeconds(8), second));
+
+                Assert.True(WaitFor(() => list.Items.Cast<ListViewItem>().Any(i => i.ToolTipText == second)));
+                Assert.Single(list.Items.Cast<ListViewItem>(), i => i.ToolTipText == first);
+                Assert.Single(list.Items.Cast<ListViewItem>(), i => i.ToolTipText == repeated);
+            }
+        }
+
+        [Fact]
+        public void AlertWithALongActionOpensItsPopUpAndLeavesTheTrayTextAlone()
+        {
+            DateTime time = DateTime.Today.AddHours(13);
+            using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+            {
+                editor.Click("oRealAlerts_Click");
+                RiskMgmtAlerts alerts = (RiskMgmtAlerts)editor.Form.AlertsForm;
+                alerts.oAlertSetting["SymbolTradingLevel"] = new AlertMessageOption(Color.Black, SystemFonts.DefaultFont, "", true, false, false, true);
+                NotifyIcon tray = FieldOf<NotifyIcon>(alerts, "oAlertNotify");
+
+                alerts.addAlerts(AlertBatch("TRADER1", time, "Shares per Position > 5 -> SymbolTradingLevel:7",
+                    "TRADER2", time.AddSeconds(1), "Shares per Position > 6 -> SymbolTradingLevel:1"));
+
+                Assert.True(WaitFor(() => Application.OpenForms.OfType<frmAlertMessage>().Count() == 2));
+                Assert.Contains(Application.OpenForms.OfType<frmAlertMessage>(), f => f.Message.Contains("Trader ID: TRADER1"));
+                Assert.DoesNotContain("TRADER2", tray.Text);
+                foreach (frmAlertMessage popUp in Application.OpenForms.OfType<frmAlertMessage>().ToList())
+                    popUp.Dispose();
             }
         }
     }
