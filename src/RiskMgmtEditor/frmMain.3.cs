@@ -971,13 +971,22 @@ namespace RiskMgmtEditor
     
 
         /// <summary>
-        /// Commits the loaded trader's changes, then shows the saved state and watches it.
+        /// Commits the loaded trader's changes, then shows the saved state and watches it. A
+        /// failed commit is shown and the changes stay unsaved, so Save can be pressed again.
         /// </summary>
         private void oSave_Click(object sender, System.EventArgs e)
         {
-            new DBUpdate(UpdateType.RiskChange, new UpdatableRisk(userRules), authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
-            new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(userTradingLevels), authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
-            new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(userTradingPermissions), authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+            try
+            {
+                new DBUpdate(UpdateType.RiskChange, new UpdatableRisk(userRules), authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+                new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(userTradingLevels), authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+                new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(userTradingPermissions), authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Unable to save. " + ex.Message, "Unable to save", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
             userRules.resetChangedRisks();
             userTradingLevels.ResetChangedConditions();
@@ -1009,26 +1018,33 @@ namespace RiskMgmtEditor
             if (oCopyForm.ShowDialog() == DialogResult.OK)
             {
                 int updated = 0;
-                foreach (string target in oCopyForm.oTargetTraders.CheckedItems)
+                try
                 {
-                    if (oCopyForm.chkCopyRules.Checked)
+                    foreach (string target in oCopyForm.oTargetTraders.CheckedItems)
                     {
-                        new DBUpdate(UpdateType.RiskChange, new UpdatableRisk(new UserRisks(target, oDBSettings), userRules.QueryAll()),
-                            authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+                        if (oCopyForm.chkCopyRules.Checked)
+                        {
+                            new DBUpdate(UpdateType.RiskChange, new UpdatableRisk(new UserRisks(target, oDBSettings), userRules.QueryAll()),
+                                authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+                        }
+                        if (oCopyForm.chkCopyTradingLevels.Checked)
+                        {
+                            UserConditions targetLevels = new UserConditions(target, Constants.TradingLevelsGroupID, Constants.DefaultTradingLevelCondition, oDBSettings);
+                            new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(targetLevels, userTradingLevels.QueryAll()),
+                                authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+                        }
+                        if (oCopyForm.chkCopyTradingPermissions.Checked)
+                        {
+                            UserConditions targetPermissions = new UserConditions(target, Constants.TradingPermissionsGroupID, Constants.DefaultTradingPermissionCondition, oDBSettings);
+                            new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(targetPermissions, userTradingPermissions.QueryAll()),
+                                authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
+                        }
+                        updated++;
                     }
-                    if (oCopyForm.chkCopyTradingLevels.Checked)
-                    {
-                        UserConditions targetLevels = new UserConditions(target, Constants.TradingLevelsGroupID, Constants.DefaultTradingLevelCondition, oDBSettings);
-                        new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(targetLevels, userTradingLevels.QueryAll()),
-                            authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
-                    }
-                    if (oCopyForm.chkCopyTradingPermissions.Checked)
-                    {
-                        UserConditions targetPermissions = new UserConditions(target, Constants.TradingPermissionsGroupID, Constants.DefaultTradingPermissionCondition, oDBSettings);
-                        new DBUpdate(UpdateType.TradingLevelChange, new UpdatableCondition(targetPermissions, userTradingPermissions.QueryAll()),
-                            authUser, ConnectionType.ProductionDB).Commit(_csLogicMap);
-                    }
-                    updated++;
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("Unable to copy the settings. " + ex.Message, "Copy Settings", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 MessageBox.Show("Settings were copied to " + updated + " trader(s).", "Copy Settings",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);

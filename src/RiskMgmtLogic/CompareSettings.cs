@@ -106,7 +106,8 @@ namespace RiskMgmtLogic
 			}
 			catch
 			{
-				return 0;
+				// A failed read is no detected change: the next poll tries again.
+				return 1;
 			}
 		}
 

@@ -84,11 +84,11 @@ namespace RiskMgmtLogic
     
         public DataTable retrieveRiskTriggerUsers()
         {
+            SqlConnection oDBConnection = null;
+            SqlDataReader oSqlDataReader = null;
+
             try
             {
-
-                SqlConnection oDBConnection = null;
-                SqlDataReader oSqlDataReader = null;
 
                 DataTable otblRiskTriggersTraders = new DataTable();
 
@@ -125,6 +125,7 @@ namespace RiskMgmtLogic
             }
             catch
             {
+                if (oDBConnection != null) oDBConnection.Close();
                 return new DataTable();
             }
 
@@ -271,7 +272,7 @@ namespace RiskMgmtLogic
         {
             DataTable oTradingPermission;
             DataRow orow;
-            SqlConnection oDBConnection;
+            SqlConnection oDBConnection = null;
             SqlDataReader oSqlDataReader;
 
             try
@@ -394,6 +395,7 @@ namespace RiskMgmtLogic
             }
             catch (Exception)
             {
+                if (oDBConnection != null) oDBConnection.Close();
                 oDBConnection = null;
 
                 oSqlDataReader = null;
@@ -777,7 +779,7 @@ namespace RiskMgmtLogic
         public void addAuditLog(UpdateType update, string adminUser, string changedUser, string newValue, string originalValue)
 
         {
-          SqlConnection  oDBConnection;
+          SqlConnection  oDBConnection = null;
           SqlCommand oSqlCmd = null;
 
             try
@@ -916,6 +918,7 @@ namespace RiskMgmtLogic
             catch (SqlException)
             {
                 //doo no care.
+                if (oDBConnection != null) oDBConnection.Close();
             }
 
         }
@@ -1007,7 +1010,8 @@ namespace RiskMgmtLogic
             }
             catch
             {
-                return otblUserRisks;
+                // An empty table would read as a trader without rules, whose next id is 0.
+                throw;
             }
         }
 
@@ -1104,6 +1108,7 @@ namespace RiskMgmtLogic
                 catch (SqlException)
                 {
                     //No Care.
+                    oDBConnection.Close();
                 }
                 finally
                 {

@@ -69,13 +69,15 @@ namespace RiskMgmtLogic
         }
 
         /// <summary>
-        /// Updates the database with the changes
+        /// Updates the database with the changes. The first failure is thrown once the rows that
+        /// were saved have been sent.
         /// </summary>
         public void Commit(Dictionary<string, ConfigServerLogic> csMap)
         {
+            SqlConnection cn = new SqlConnection(this.connectString);
+            Exception failure = null;
             try
             {
-                SqlConnection cn = new SqlConnection(this.connectString);
                 cn.Open();
 
                 // Audit entries always go to the production database, even when the updates
@@ -85,7 +87,7 @@ namespace RiskMgmtLogic
                 StringBuilder oStringBuilder = new StringBuilder();
 
                 // Each row is its own call with no transaction, so a failure leaves earlier rows
-                // written and later rows still attempted.
+                // written and later rows still attempted; the first one is kept for the caller.
                 foreach (System.Data.DataRow dr in oTable.Rows)
                 {
                     //try to change the value in Production DB or Replicate
@@ -99,20 +101,6 @@ namespace RiskMgmtLogic
                         cm.Parameters.AddWithValue("@UserValue", dr["Value"].ToString());
 
                         cm.ExecuteNonQuery();
-
-                        //Add audit log
-                        if (update == UpdateType.RiskChange)
-                        {
-                            // Risk changes log only the new and original values, while condition
-                            // changes prefix both with the key, e.g. "MaxLoss|500" against
-                            // "MaxLoss|400".
-                            data.addAuditLog(update, this.authUser, this.targetTrader, dr["Value"].ToString(), dr["Original"].ToString());
-                        }
-                        else
-                        {
-                            data.addAuditLog(update, this.authUser, this.targetTrader, dr["Key"].ToString() + "|" + dr["Value"], dr["Key"].ToString() + "|" + dr["Original"]);
-                        }
-
 
                         //Add rule
                         //blank value means deleted
@@ -130,12 +118,26 @@ namespace RiskMgmtLogic
                         
                         // One record per row, terminated by '@', e.g. "T1|%U|T1|MaxLoss|500@"; a
                         // row whose SQL call fails adds no record, so servers get only rows saved
-                        // here.
+                        // here, whether or not their audit entry is written.
                         oStringBuilder.Append(string.Format("{0}|%U|{1}|{2}|{3}@", targetTrader, targetTrader, dr["Key"], liveValue));
 
+                        //Add audit log
+                        if (update == UpdateType.RiskChange)
+                        {
+                            // Risk changes log only the new and original values, while condition
+                            // changes prefix both with the key, e.g. "MaxLoss|500" against
+                            // "MaxLoss|400".
+                            data.addAuditLog(update, this.authUser, this.targetTrader, dr["Value"].ToString(), dr["Original"].ToString());
+                        }
+                        else
+                        {
+                            data.addAuditLog(update, this.authUser, this.targetTrader, dr["Key"].ToString() + "|" + dr["Value"], dr["Key"].ToString() + "|" + dr["Original"]);
+                        }
+
                     }
-                    catch (SqlException)
+                    catch (Exception e)
                     {
+                        if (failure == null) failure = e;
                     }
                 }
 
@@ -155,9 +157,11 @@ namespace RiskMgmtLogic
                         csLogic.Send(updates);
                     }
                 }
+                if (failure != null) throw failure;
             }
-            catch (Exception)
+            finally
             {
+                if (cn != null) cn.Close();
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 namespace RiskMgmtLogic
 {
 	/// <summary>
@@ -167,17 +168,17 @@ namespace RiskMgmtLogic
 			
 
 				// The between and outside operators take "low,high" as their thresholds, for
-				// example "1.5,3" gives Value 1.5 and SecondValue 3. Convert.ToSingle uses the
-				// current culture.
+				// example "1.5,3" gives Value 1.5 and SecondValue 3. Thresholds are stored with a
+				// decimal point, so they are read in the invariant culture.
 				if (mOper == Constants.BetweenOperator || mOper == Constants.OutsideOperator)
 				{
 					string[] vals = value[0].Split( new char[]{','}); 
-					mValue = Convert.ToSingle(vals[0]);
-					mSecondValue = Convert.ToSingle(vals[1]);
+					mValue = Convert.ToSingle(vals[0], CultureInfo.InvariantCulture);
+					mSecondValue = Convert.ToSingle(vals[1], CultureInfo.InvariantCulture);
 				}
 				else
 				{
-					mValue = Convert.ToSingle(value[0]);
+					mValue = Convert.ToSingle(value[0], CultureInfo.InvariantCulture);
 				}
 
                 mAction = value[1];

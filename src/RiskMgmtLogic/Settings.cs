@@ -122,7 +122,9 @@ namespace RiskMgmtLogic
                     {
                         // Trimmed so surrounding whitespace stored in the value does not reach the
                         // server list.
-                        return dr["UserValue"].ToString().Trim();
+                        string servers = dr["UserValue"].ToString().Trim();
+                        cn.Close();
+                        return servers;
                     }
                 }
                 catch (SqlException)

@@ -211,6 +211,8 @@ namespace RiskMgmtLogic
             }
             catch
             {
+                // Shutdown throws on a socket that never connected; it is still released.
+                this._socket.Close();
             }
             finally
             {

@@ -148,9 +148,8 @@ namespace RiskMgmtLogic
 			//Update controlled conditions:
 			foreach (Condition selected in oConditions)
 			{
-				// A condition that throws here is skipped silently. Its key is not consumed
-				// because conditionKey++ sits inside the try, and rows already added for it stay
-				// in the tables.
+				// A condition that throws here is skipped silently. Rows already added for it
+				// stay in the tables, so the catch still consumes its key for them alone.
 				try
 				{
 					//Create new Condition row:
@@ -224,15 +223,15 @@ namespace RiskMgmtLogic
                                             foundPermission = oPermissions.Tables["Restrictions"].Select("GroupID=" + permissionGroup + " AND Parameter='" + cutFormula[1] + "'");
                                             if (foundPermission.Length == 1)
                                             {
+                                                // A formula of two parts has no third to show.
                                                 row["ConditionPermission"] = string.Format("{0}, {1} {2}",
-                                                    permissionDescr, foundPermission[0]["RiskDescription"], cutFormula[2]);
+                                                    permissionDescr, foundPermission[0]["RiskDescription"], cutFormula.Length > 2 ? cutFormula[2] : "").TrimEnd();
                                             }
                                             else
                                             {
-                                                // If Restrictions matches zero rows,
-                                                // foundPermission[0] throws and the catch skips the
-                                                // rest of this condition.
-                                                row["ConditionPermission"] = foundPermission[0]["RiskDescription"];
+                                                // If Restrictions matches zero rows, the stored
+                                                // formula is shown as it is.
+                                                row["ConditionPermission"] = foundPermission.Length > 0 ? foundPermission[0]["RiskDescription"] : selected.valueMap.Get(key);
                                             }
                                         }
                                     }
@@ -286,6 +285,7 @@ namespace RiskMgmtLogic
 				}
 				catch
 				{
+					conditionKey++;
 				}
 			}
 

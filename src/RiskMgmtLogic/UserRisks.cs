@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Collections;
+using System.Globalization;
 
 namespace RiskMgmtLogic
 {
@@ -144,7 +145,8 @@ namespace RiskMgmtLogic
 					dr["RiskOriginal"]=oRisk.RawRisk;
 					dr["RiskChanged"] = 0;
 					// i only goes up after the whole rule is parsed, so a failed rule frees its
-					// key for the next one and keys stay gapless from 0.
+					// key, with the details it had added, for the next one and keys stay gapless
+					// from 0.
 					dr["RiskKey"]=i;
 					dtRisks.Rows.Add(dr);
 					#endregion
@@ -339,6 +341,10 @@ namespace RiskMgmtLogic
 					{
 						//Undo our oDS addition
 						dtRisks.Rows.Remove (dtRisks.Rows[dtRisks.Rows.Count-1]);
+						foreach (DataRow drDetail in dtRiskDetail.Select("RiskKey="+i.ToString()))
+						{
+							dtRiskDetail.Rows.Remove(drDetail);
+						}
 						parsed="";
 					}
 				}
@@ -460,6 +466,8 @@ namespace RiskMgmtLogic
 				DataRow[] drRiskRow =  oRiskDS.Tables["Risks"].Select("RiskKey="+newRiskKey.ToString());
 				drRiskRow[0]["RiskChanged"]=1;
 				drRiskRow[0]["RiskId"]=newRiskID;
+				// An empty original marks the pasted rule as new for the save.
+				drRiskRow[0]["RiskOriginal"]="";
             
 			}
 			catch{}
@@ -704,10 +712,11 @@ namespace RiskMgmtLogic
 				rawRisk = rawRisk.Substring(0,rawRisk.Length-1);
 			}
 			rawRisk+=oper;
-			rawRisk+=sourceval.ToString();
+			// Thresholds are stored with a decimal point, whatever the machine's culture.
+			rawRisk+=sourceval.ToString(CultureInfo.InvariantCulture);
             if (oper == Constants.BetweenOperator || oper == Constants.OutsideOperator)
             {
-                rawRisk += String.Format(",{0}", sourceSecondValue);
+                rawRisk += String.Format(CultureInfo.InvariantCulture, ",{0}", sourceSecondValue);
             }
 			rawRisk = rawRisk+":"+action;
 			rawRisk = rawRisk+":"+actionval;

@@ -124,6 +124,31 @@ namespace RiskMgmtLogic.Tests
             Assert.Equal(new[] { "Risk|0", "Risk|1", "Risk|2" }, risks.QueryAll().Rows.Cast<DataRow>().Select(r => r["Key"].ToString()));
             // The rule that does not parse keeps its id, so a new rule does not overwrite it.
             Assert.Equal(4, risks.getNewRiskID());
+
+            risks.pasteUserRisk(0);
+            Assert.Equal("", risks.QueryChanged().Rows[0]["Original"]);
+        }
+
+        [Fact]
+        public void ARuleWithAnUnknownActionLeavesNoDetailsToTheNextRule()
+        {
+            string trader = NewTrader();
+            Settings.SaveSetting(trader, "Risk|0", "CMP-MPNL.E<5:NoSuchAction:1");
+            Settings.SaveSetting(trader, "Risk|1", "CMP-MPNL.F<-7:TradingLevel:1");
+
+            UserRisks risks = new UserRisks(trader, db);
+
+            Assert.Equal(new[] { "F" }, risks.RiskDS.Tables["RiskDetail"].Select("RiskKey=0 AND RiskName='Source Parameter'").Select(r => r["RiskRawValue"]));
+        }
+
+        [Fact]
+        public void CommitToADatabaseThatIsNotThereFails()
+        {
+            UserRisks risks = new UserRisks(NewTrader(), db);
+            risks.addUserRisk(new string[0], "MPNL", new[] { "E" }, "<=", -500, 0, "TradingLevel", "1", risks.getNewRiskID());
+
+            Assert.ThrowsAny<Exception>(() => new DBUpdate(UpdateType.RiskChange, new UpdatableRisk(risks), "ADMIN",
+                "Data Source=127.0.0.1,1;User ID=x;Password=x;Connect Timeout=2").Commit(new Dictionary<string, ConfigServerLogic>()));
         }
 
         [Fact]
@@ -202,7 +227,8 @@ namespace RiskMgmtLogic.Tests
             Assert.Equal("", Settings.GetSetting(trader, "OvernightReset"));
             Settings.SaveSetting(trader, "OvernightReset", "1");
             Assert.Equal("1", Settings.GetSetting(trader, "OvernightReset"));
-            Assert.Equal("127.0.0.1", Settings.GetConfigServers());
+            // More calls than the connection pool holds: each must give its connection back.
+            Assert.All(Enumerable.Range(0, 101).Select(i => Settings.GetConfigServers()), servers => Assert.Equal("127.0.0.1", servers));
         }
 
         [Fact]

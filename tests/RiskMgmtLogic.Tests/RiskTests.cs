@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using RiskMgmtLogic;
 using Xunit;
 
@@ -43,6 +44,24 @@ namespace RiskMgmtLogic.Tests
             Assert.Equal(100f, between.SecondValue);
             Assert.Equal(Constants.OutsideOperator, outside.Operator);
             Assert.Equal(100f, outside.SecondValue);
+        }
+
+        [Fact]
+        public void ThresholdsAreReadWithADecimalPointInACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Risk risk = new Risk(5, "CMP-SHARES-POS" + Constants.BetweenOperator + "-1.5,2.25:TradingLevel:15");
+
+                Assert.Equal(-1.5f, risk.Value);
+                Assert.Equal(2.25f, risk.SecondValue);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
