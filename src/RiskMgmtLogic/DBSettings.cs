@@ -1043,8 +1043,8 @@ namespace RiskMgmtLogic
 
         /// <summary>
         /// Runs one query per condition row, using the Parameter column as UserKey. A key can yield
-        /// several rows. If the connection cannot be reopened the loop stops, and the rows
-        /// collected so far are returned.
+        /// several rows. A failed connection or query is thrown, since the rows collected so far
+        /// would read as a trader without those conditions.
         /// </summary>
         public DataTable getUserConditions(string sUser, DataTable oConditionList)
         {
@@ -1076,7 +1076,7 @@ namespace RiskMgmtLogic
                         }
                         catch
                         {
-                            break;
+                            throw;
                         }
 
                         SqlCommand cmdSelect = new SqlCommand("UAD_GetConfigKey", oDBConnection);
@@ -1107,8 +1107,8 @@ namespace RiskMgmtLogic
                 }
                 catch (SqlException)
                 {
-                    //No Care.
                     oDBConnection.Close();
+                    throw;
                 }
                 finally
                 {
@@ -1121,7 +1121,7 @@ namespace RiskMgmtLogic
             }
             catch
             {
-                return oTradingPermission;
+                throw;
             }
 
         }
