@@ -148,8 +148,9 @@ namespace RiskMgmtLogic
 			//Update controlled conditions:
 			foreach (Condition selected in oConditions)
 			{
-				// A condition that throws here is skipped silently. Rows already added for it
-				// stay in the tables, so the catch still consumes its key for them alone.
+				// A condition that throws here is left as far as it was built, silently. Rows
+				// already added for it stay in the tables, so the catch still consumes its key
+				// for them alone.
 				try
 				{
 					//Create new Condition row:

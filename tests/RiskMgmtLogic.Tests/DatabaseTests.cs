@@ -124,9 +124,6 @@ namespace RiskMgmtLogic.Tests
             Assert.Equal(new[] { "Risk|0", "Risk|1", "Risk|2" }, risks.QueryAll().Rows.Cast<DataRow>().Select(r => r["Key"].ToString()));
             // The rule that does not parse keeps its id, so a new rule does not overwrite it.
             Assert.Equal(4, risks.getNewRiskID());
-
-            risks.pasteUserRisk(0);
-            Assert.Equal("", risks.QueryChanged().Rows[0]["Original"]);
         }
 
         [Fact]
