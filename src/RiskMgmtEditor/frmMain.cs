@@ -822,14 +822,27 @@ namespace RiskMgmtEditor
         /// Loads the rules, trading levels and trading permissions of a trader (or of an office,
         /// whose settings carry the office name), renders them and starts the outdated watch.
         /// newSelection is true when another trader is selected: the tabs go back to their first
-        /// page.
+        /// page. When the database cannot be read, the error is shown and the loaded trader stays.
         /// </summary>
         private void LoadUser(string trader, bool newSelection)
         {
+            UserRisks rules;
+            UserConditions tradingLevels, tradingPermissions;
+            try
+            {
+                rules = new UserRisks(trader, oDBSettings);
+                tradingLevels = new UserConditions(trader, Constants.TradingLevelsGroupID, Constants.DefaultTradingLevelCondition, oDBSettings);
+                tradingPermissions = new UserConditions(trader, Constants.TradingPermissionsGroupID, Constants.DefaultTradingPermissionCondition, oDBSettings);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Unable to load " + trader + ". " + ex.Message, "Database error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             currUser = trader;
-            userRules = new UserRisks(trader, oDBSettings);
-            userTradingLevels = new UserConditions(trader, Constants.TradingLevelsGroupID, Constants.DefaultTradingLevelCondition, oDBSettings);
-            userTradingPermissions = new UserConditions(trader, Constants.TradingPermissionsGroupID, Constants.DefaultTradingPermissionCondition, oDBSettings);
+            userRules = rules;
+            userTradingLevels = tradingLevels;
+            userTradingPermissions = tradingPermissions;
 
             inProcess = true;
             cboTradingLevels.DataSource = oDBSettings.GetConditions(Constants.TradingLevelsGroupID);

@@ -81,6 +81,21 @@ namespace RiskMgmtEditor.Tests
         }
 
         /// <summary>
+        /// Adds a value with its restriction to a trading level (tab 1) or trading permission
+        /// (tab 2) condition.
+        /// </summary>
+        public void AddConditionValue(int tab, string condition, string value, string restriction)
+        {
+            string kind = tab == 1 ? "TradingLevel" : "TradingPermission";
+            Field<TabControl>("oRiskTabs").SelectedIndex = tab;
+            Field<ComboBox>("cbo" + kind + "s").SelectedValue = condition;
+            Application.DoEvents();
+            Field<TextBox>("txt" + kind + "Value").Text = value;
+            Field<ComboBox>("cbo" + kind + "Restriction").SelectedValue = restriction;
+            Click("oAdd_Click");
+        }
+
+        /// <summary>
         /// Not Close: closing the editor exits the application.
         /// </summary>
         public void Dispose()

@@ -173,20 +173,9 @@ namespace RiskMgmtEditor.Tests
             using (Editor editor = new Editor(ApplicationInstanceMode.Full))
             {
                 editor.Select("CHI/TRADER4");
-                editor.Field<TabControl>("oRiskTabs").SelectedIndex = 1;
-                editor.Field<ComboBox>("cboTradingLevels").SelectedValue = "SymbolTradingPermission";
-                Application.DoEvents();
                 string symbol = "S" + DateTime.Now.Ticks % 100000;
-                editor.Field<TextBox>("txtTradingLevelValue").Text = symbol;
-                editor.Field<ComboBox>("cboTradingLevelRestriction").SelectedValue = "7";
-                editor.Click("oAdd_Click");
-
-                editor.Field<TabControl>("oRiskTabs").SelectedIndex = 2;
-                editor.Field<ComboBox>("cboTradingPermissions").SelectedValue = "MasterSymbolTradingPermission";
-                Application.DoEvents();
-                editor.Field<TextBox>("txtTradingPermissionValue").Text = symbol;
-                editor.Field<ComboBox>("cboTradingPermissionRestriction").SelectedValue = "2";
-                editor.Click("oAdd_Click");
+                editor.AddConditionValue(1, "SymbolTradingPermission", symbol, "7");
+                editor.AddConditionValue(2, "MasterSymbolTradingPermission", symbol, "2");
                 Assert.Contains(symbol + " - Closing Orders Only", editor.Labels("pnlParsedTradingLevels"));
                 editor.Click("oSave_Click");
 
@@ -290,24 +279,14 @@ namespace RiskMgmtEditor.Tests
             using (Editor editor = new Editor(ApplicationInstanceMode.Full))
             {
                 editor.Select("NYC/TRADER1");
-                editor.Field<TabControl>("oRiskTabs").SelectedIndex = 1;
-                editor.Field<ComboBox>("cboTradingLevels").SelectedValue = "SymbolTradingPermission";
-                Application.DoEvents();
-                editor.Field<TextBox>("txtTradingLevelValue").Text = "1,000";
-                editor.Field<ComboBox>("cboTradingLevelRestriction").SelectedValue = "7";
-                editor.Click("oAdd_Click");
+                editor.AddConditionValue(1, "SymbolTradingPermission", "1,000", "7");
                 Label level = editor.Field<Panel>("pnlParsedTradingLevels").Controls.OfType<Label>().First(l => l.Text == "1,000 - Closing Orders Only");
                 editor.Field<TextBox>("txtTradingLevelValue").Text = "";
                 editor.Call("tradingLevelLabel_Click", level, EventArgs.Empty);
                 Assert.Equal("1,000", editor.Field<TextBox>("txtTradingLevelValue").Text);
                 Assert.Equal("Closing Orders Only", editor.Field<ComboBox>("cboTradingLevelRestriction").Text);
 
-                editor.Field<TabControl>("oRiskTabs").SelectedIndex = 2;
-                editor.Field<ComboBox>("cboTradingPermissions").SelectedValue = "MaximumOrderValue";
-                Application.DoEvents();
-                editor.Field<TextBox>("txtTradingPermissionValue").Text = "2,500";
-                editor.Field<ComboBox>("cboTradingPermissionRestriction").SelectedValue = "0";
-                editor.Click("oAdd_Click");
+                editor.AddConditionValue(2, "MaximumOrderValue", "2,500", "0");
                 Label permission = editor.Field<Panel>("pnlParsedTradingPermissions").Controls.OfType<Label>().First(l => l.Text == "2,500 - Blank Value Group");
                 editor.Call("tradingPermissionLabel_Click", permission, EventArgs.Empty);
                 Assert.Equal("2,500", editor.Field<TextBox>("txtTradingPermissionValue").Text);
