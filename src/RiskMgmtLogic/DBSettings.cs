@@ -640,7 +640,7 @@ namespace RiskMgmtLogic
             
             if (sSplit.Length == 2)
             {
-                int iGrouID = -1;
+                int iGroupID = -1;
 
                 // First get the action type.
                 orows = oAllValues.Select("Parameter='" + sSplit[0] + "' AND GroupID=3");
@@ -653,7 +653,7 @@ namespace RiskMgmtLogic
 
                     s.Append(" set to ");
 
-                    iGrouID = Convert.ToInt16(orows[0]["ValueGroup"]);
+                    iGroupID = Convert.ToInt16(orows[0]["ValueGroup"]);
                 }
                 else
                 {
@@ -662,9 +662,9 @@ namespace RiskMgmtLogic
 
                 // Now time to find the description of the sub-command
 
-                if (iGrouID!= -1)
+                if (iGroupID!= -1)
                 {
-                    orows = oAllValues.Select("Parameter='" + sSplit[1] + "' AND GroupID=" + iGrouID);
+                    orows = oAllValues.Select("Parameter='" + sSplit[1] + "' AND GroupID=" + iGroupID);
 
 
                     if (orows.Length == 1)
@@ -1050,12 +1050,12 @@ namespace RiskMgmtLogic
         {
             SqlConnection oDBConnection;
             SqlDataReader oSqlDataReader;
-            DataTable oTradingPermission;
-            oTradingPermission = new DataTable();
+            DataTable oUserConditions;
+            oUserConditions = new DataTable();
 
 
-            oTradingPermission.Columns.Add("Key", System.Type.GetType("System.String"));
-            oTradingPermission.Columns.Add("Value", System.Type.GetType("System.String"));
+            oUserConditions.Columns.Add("Key", System.Type.GetType("System.String"));
+            oUserConditions.Columns.Add("Value", System.Type.GetType("System.String"));
             try
             {
                 oDBConnection = new SqlConnection(sConnectionString);
@@ -1088,10 +1088,10 @@ namespace RiskMgmtLogic
                         DataRow oRow;
                         while (oSqlDataReader.Read())
                         {
-                            oRow = oTradingPermission.NewRow();
+                            oRow = oUserConditions.NewRow();
                             oRow["Key"] = oRowReference["Parameter"].ToString();                           
                             oRow["Value"] = oSqlDataReader["UserValue"].ToString();
-                            oTradingPermission.Rows.Add(oRow);
+                            oUserConditions.Rows.Add(oRow);
                         }
                         oSqlDataReader.Close();
                         oSqlDataReader = null;
@@ -1116,7 +1116,7 @@ namespace RiskMgmtLogic
                     oDBConnection = null;
                 }
 
-                return oTradingPermission;
+                return oUserConditions;
 
             }
             catch
@@ -1139,10 +1139,10 @@ namespace RiskMgmtLogic
             {
 
                 oDBConnection = new SqlConnection(sConnectionString);
-                SqlCommand cmbSelect = new SqlCommand("usp_UADGetRiskManagement", oDBConnection);
-                cmbSelect.CommandType = CommandType.StoredProcedure;
+                SqlCommand cmdSelect = new SqlCommand("usp_UADGetRiskManagement", oDBConnection);
+                cmdSelect.CommandType = CommandType.StoredProcedure;
 
-                SqlDataAdapter oAdapter = new SqlDataAdapter(cmbSelect);
+                SqlDataAdapter oAdapter = new SqlDataAdapter(cmdSelect);
 
                 oAdapter.Fill(oRiskValues);
 
@@ -1180,9 +1180,9 @@ namespace RiskMgmtLogic
 
             {
 
-                // GetValue(0) throws when no row matches, so an unknown condition name falls to
-                // the catch and returns an empty DataSet.
-                orow = (DataRow)oAllValues.Select("Parameter='" + conditionName + "'").GetValue(0);
+                // [0] throws when no row matches, so an unknown condition name falls to the
+                // catch and returns an empty DataSet.
+                orow = oAllValues.Select("Parameter='" + conditionName + "'")[0];
 
                 // DebugON is never assigned here, so it keeps the static default of false.
                 if (DBSettings.DebugON)
@@ -1235,7 +1235,6 @@ namespace RiskMgmtLogic
 
                 selectedrows = oAllValues.Select("GroupID=" + groupid, "Parameter DESC");
 
-                dt = new DataTable("Table1");
                 dt = oAllValues.Clone();
 
                 foreach (DataRow or in selectedrows)
@@ -1268,7 +1267,6 @@ namespace RiskMgmtLogic
                 // this selects the permission rows.
                 selectedrows = oAllValues.Select("GroupID=" + groupid, "Parameter DESC");
 
-                dt = new DataTable();
                 dt = oAllValues.Clone();
 
                 dt.TableName = "Table1";
@@ -1317,7 +1315,6 @@ namespace RiskMgmtLogic
 
 
 
-                dt = new DataTable();
                 dt = oAllValues.Clone();
                 dt.TableName = "Restrictions";
 
@@ -1398,8 +1395,7 @@ namespace RiskMgmtLogic
 
                 selectedrows = oAllValues.Select("GroupID=" + groupValue, "Parameter DESC");
 
-                DataTable oRestrictions = new DataTable();
-                oRestrictions = oAllValues.Clone();
+                DataTable oRestrictions = oAllValues.Clone();
                 oRestrictions.TableName = "Restrictions";
                 foreach (DataRow oRow in selectedrows)
                 {
@@ -1427,8 +1423,7 @@ namespace RiskMgmtLogic
 
                 selectedrows = oAllValues.Select("GroupID=" + groupID, "DefaultValue DESC");
 
-                DataTable obj_table = new DataTable("Conditions");
-                obj_table = oAllValues.Clone();
+                DataTable obj_table = oAllValues.Clone();
 
 
                 foreach (DataRow row in selectedrows)
@@ -1459,13 +1454,12 @@ namespace RiskMgmtLogic
 
             selectedrows = oAllValues.Select("GroupID=" + groupValue, "Parameter ASC");
 
-            DataTable oRestrictions = new DataTable();
-            oRestrictions = oAllValues.Clone();
+            DataTable oOptions = oAllValues.Clone();
             foreach (DataRow oRow in selectedrows)
             {
-                oRestrictions.Rows.Add(oRow.ItemArray);
+                oOptions.Rows.Add(oRow.ItemArray);
             }
-            return oRestrictions;
+            return oOptions;
 
         }
 
@@ -1484,36 +1478,25 @@ namespace RiskMgmtLogic
             try
             {
                 DataSet objDataset = new DataSet();
-                DataTable objDataTable = new DataTable();
-
-                objDataTable = getRiskOptions(0);
+                DataTable objDataTable = getRiskOptions(0);
                 objDataTable.TableName = "Parameters";
                 objDataset.Tables.Add(objDataTable);
-                objDataTable = null;
 
-                objDataTable = new DataTable();
                 objDataTable = getRiskOptions(1);
                 objDataTable.TableName = "Source";
                 objDataset.Tables.Add(objDataTable);
-                objDataTable = null;
 
-                objDataTable = new DataTable();
                 objDataTable = getRiskOptions(2);
                 objDataTable.TableName = "SourceParams";
                 objDataset.Tables.Add(objDataTable);
-                objDataTable = null;
 
-                objDataTable = new DataTable();
                 objDataTable = getRiskOptions(3);
                 objDataTable.TableName = "Action";
                 objDataset.Tables.Add(objDataTable);
-                objDataTable = null;
 
-                objDataTable = new DataTable();
                 objDataTable = getRiskOptions(9);
                 objDataTable.TableName = "Operators";
                 objDataset.Tables.Add(objDataTable);
-                objDataTable = null;
 
                 return objDataset;
             }
