@@ -85,15 +85,15 @@ namespace RiskMgmtLogic
 				//Now I can just call a compare if I ever do
 				//Different classes are used because some special filtering is done in the autocondition usercontrol class
 				//that could make the two lists look different even if they are the same.
-				UserConditions oUC = new UserConditions(mUser, Constants.TradingLevelsGroupID, 
+				UserConditions oTradingLevels = new UserConditions(mUser, Constants.TradingLevelsGroupID, 
 					Constants.DefaultTradingLevelCondition,oDB);
-				if(!oUC.Compare(dtTradingLevels))
+				if(!oTradingLevels.Compare(dtTradingLevels))
 				{
 					return 0;
 				}
-				UserConditions oUC2 = new UserConditions(mUser, Constants.TradingPermissionsGroupID,
+				UserConditions oTradingPermissions = new UserConditions(mUser, Constants.TradingPermissionsGroupID,
 													Constants.DefaultTradingPermissionCondition, oDB);
-				if(!oUC2.Compare(dtTradingPermissions))
+				if(!oTradingPermissions.Compare(dtTradingPermissions))
 				{
 					return 0;
 				}

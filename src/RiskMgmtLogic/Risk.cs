@@ -149,8 +149,8 @@ namespace RiskMgmtLogic
 
 				// Operators are one or two characters long. The second character is kept only when
 				// it is =, > or <, so "!=" and ">=" are read as two characters and ">5" as one.
-				string dummyOper = riskString.Substring(CutPoint+1, 1);
-				if (dummyOper != "=" && dummyOper != ">" && dummyOper != "<")
+				string nextOperChar = riskString.Substring(CutPoint+1, 1);
+				if (nextOperChar != "=" && nextOperChar != ">" && nextOperChar != "<")
 				{
 					mOper = riskString.Substring(CutPoint, 1);
 				}
