@@ -53,7 +53,7 @@ namespace RiskMgmtLogic
 					//want to ever edit again--this should be safe because this is never hit unless we are
 					//overwriting preexisting values
 					oConditions.oDS.Tables["ConditionTable"].Rows.Remove
-						((DataRow)oConditions.oDS.Tables["ConditionTable"].Select("ConditionKey="+oConditions.CreateTradingCondition(dr["Key"].ToString(), true)).GetValue(0));
+						(oConditions.oDS.Tables["ConditionTable"].Select("ConditionKey="+oConditions.CreateTradingCondition(dr["Key"].ToString(), true))[0]);
 
 					//Create the row (of course)--a condition previously existing, but which has now been deleted 
 					//is empty after a save--so we must recreate it.

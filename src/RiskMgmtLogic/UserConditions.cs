@@ -692,12 +692,6 @@ namespace RiskMgmtLogic
 				MarkAsChanged(conditionKey);
 				return;
 			}
-
-            foundRows = oConditionDS.Tables["ConditionDetailTable"].Select("ConditionKey=" + conditionKey.ToString());
-            if (foundRows.Length != 0)
-            {
-                foundRows.ToString();
-            }
 		}
 
 		/// <summary>
