@@ -975,12 +975,12 @@ namespace RiskMgmtEditor
         /// </summary>
         private void LoadDefaultConditions()
         {
-            if (oSettingHT2 == null || !oSettingHT2.ContainsKey("Conditions"))
+            if (oConditionSettingHT == null || !oConditionSettingHT.ContainsKey("Conditions"))
             {
                 return;
             }
 
-            ConditionSettings oConditions = (ConditionSettings)oSettingHT2["Conditions"];
+            ConditionSettings oConditions = (ConditionSettings)oConditionSettingHT["Conditions"];
             try
             {
                 if (oConditions.Parameter != string.Empty)

@@ -51,7 +51,7 @@ namespace RiskMgmtEditor
             }
         }
 
-        private void csLogin_OnCriticalError(string socketKey, string message)
+        private void csLogic_OnCriticalError(string socketKey, string message)
         {
             ConfigServerLogic csLogic;
             if (_csLogicMap.TryGetValue(socketKey, out csLogic))
@@ -65,8 +65,8 @@ namespace RiskMgmtEditor
 
         private DataStatus currStatus;
         private RiskMgmtOverview frmOverview;
-        private Hashtable oSettingHT;
-        private Hashtable oSettingHT2;
+        private Hashtable oAlertSettingHT;
+        private Hashtable oConditionSettingHT;
         private bool _IsSecondRuleDisplayed;
         private bool _bDuringLoad;
         private int txtSymbolTypeSelCount;
@@ -259,33 +259,33 @@ namespace RiskMgmtEditor
 
             // The login dialog is shown in the chosen mode before the main form exists; the user
             // name and result are read before Dispose.
-            oLogin testLogin = new oLogin(mode);
-            testLogin.ShowDialog();          
+            oLogin login = new oLogin(mode);
+            login.ShowDialog();          
 
-            string user = testLogin.User;            
-            DialogResult rslt = testLogin.DialogResult;
-            testLogin.Dispose();
+            string user = login.User;            
+            DialogResult rslt = login.DialogResult;
+            login.Dispose();
             // Any result other than OK ends the program without building the main form.
             if (rslt == DialogResult.OK)
             {
-                frmMain e_Form = new frmMain();
-                e_Form.InstanceMode = mode;
-                e_Form.AuthUser = user;          
+                frmMain mainForm = new frmMain();
+                mainForm.InstanceMode = mode;
+                mainForm.AuthUser = user;          
                 // PerformInitializations must run before Application.Run, because in Alerts mode
                 // AlertsForm is the alerts form created there, and it becomes the message-loop
                 // form while frmMain is never shown through Run. When it fails there is nothing to
                 // run.
-                if (!e_Form.PerformInitializations())
+                if (!mainForm.PerformInitializations())
                 {
                     return;
                 }
                 if (mode == ApplicationInstanceMode.Alerts)
                 {
-                    System.Windows.Forms.Application.Run(e_Form.AlertsForm);
+                    System.Windows.Forms.Application.Run(mainForm.AlertsForm);
                 }
                 else
                 {
-                    Application.Run(e_Form);
+                    Application.Run(mainForm);
                 } // if (mode == ApplicationInstanceMode.Alerts)
             }
         }
@@ -422,7 +422,7 @@ namespace RiskMgmtEditor
             foreach(string csServer in servers)
             {
                 ConfigServerLogic csLogic = new ConfigServerLogic(csServer, Constants.ConfigServerAdminPort);
-                csLogic.OnCriticalError += csLogin_OnCriticalError;
+                csLogic.OnCriticalError += csLogic_OnCriticalError;
                 csLogic.OnDisconnect += csLogic_OnDisconnect;
                 csLogic.OnError += csLogic_OnError;
                 // The map is keyed by SocketKey so the error and disconnect handlers can find the
@@ -448,20 +448,20 @@ namespace RiskMgmtEditor
                 oDBSettings = new DBSettings(ConnectionType.ReplicateDB);
                 tblOfficeTraders = oDBSettings.retrieveValidOfficeTraders(authUser);
 
-                bool b1;
-                // b1 from loadAlertSettings decides whether the show-popups checkbox on the alerts
-                // form is visible.
-                oSettingHT = loadAlertSettings(out b1);
-                oSettingHT2 = loadSettings();
+                bool showPopups;
+                // showPopups from loadAlertSettings decides whether the show-popups checkbox on the
+                // alerts form is visible.
+                oAlertSettingHT = loadAlertSettings(out showPopups);
+                oConditionSettingHT = loadConditionSettings();
 
                 frmAlerts = new RiskMgmtAlerts();
                 frmAlerts.oDB = oDBSettings;
                 frmAlerts.OnMessage += new RiskMgmtAlerts.Message(ShowTrader);
                 frmAlerts.oOfficeTraders = tblOfficeTraders;
-                frmAlerts.oAlertSetting = oSettingHT;
+                frmAlerts.oAlertSetting = oAlertSettingHT;
                 frmAlerts.InstanceMode = InstanceMode;
                 frmAlerts.Editor = this;
-                frmAlerts.chkShowPopups.Visible = b1;
+                frmAlerts.chkShowPopups.Visible = showPopups;
 
                 frmOverview = new RiskMgmtOverview();
                 frmOverview.OnMessage += new RiskMgmtOverview.Message(ShowTrader);
@@ -556,12 +556,12 @@ namespace RiskMgmtEditor
             }
             // Light mode uses its own tab control, so the index is read from whichever set is
             // visible; both sets map 0 to rules, 1 to trading levels and 2 to permissions.
-            TabControl oRiskTabs1 = oRiskTabs;
+            TabControl visibleRiskTabs = oRiskTabs;
             if (_instanceMode == ApplicationInstanceMode.Light)
             {
-                oRiskTabs1 = oRiskTabsLight;
+                visibleRiskTabs = oRiskTabsLight;
             }
-            switch (oRiskTabs1.SelectedIndex)
+            switch (visibleRiskTabs.SelectedIndex)
             {
                 case 0:
                     oTraderTree.BringToFront();
@@ -935,7 +935,7 @@ namespace RiskMgmtEditor
         /// <summary>
         /// Reads the default rule conditions that conditionSettings_Click writes.
         /// </summary>
-        private Hashtable loadSettings()
+        private Hashtable loadConditionSettings()
         {
             Hashtable oHT = new Hashtable();
             string path = SettingsPath("Conditions.xml");
@@ -1002,7 +1002,7 @@ namespace RiskMgmtEditor
         private void oRiskSettings_Click(object sender, EventArgs e)
         {
             frmAlerts.btnSettings_Click(sender, e);
-            oSettingHT = frmAlerts.oAlertSetting;
+            oAlertSettingHT = frmAlerts.oAlertSetting;
         }
 
         /// <summary>
@@ -1011,11 +1011,11 @@ namespace RiskMgmtEditor
         private void conditionSettings_Click(object sender, EventArgs e)
         {
             RiskMgmtConditions oConditions = new RiskMgmtConditions();
-            oConditions.oHT = oSettingHT2;
+            oConditions.oHT = oConditionSettingHT;
             if (oConditions.ShowDialog() == DialogResult.OK)
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.AppendChild(xmlDoc.ImportNode(((ConditionSettings)oSettingHT2["Conditions"]).ConvertClassToXml(), true));
+                xmlDoc.AppendChild(xmlDoc.ImportNode(((ConditionSettings)oConditionSettingHT["Conditions"]).ConvertClassToXml(), true));
                 xmlDoc.Save(SettingsPath("Conditions.xml"));
                 LoadDefaultConditions();
             }

@@ -362,7 +362,7 @@ namespace RiskMgmtEditor.Tests
 
                     editor.Click("conditionSettings_Click");
 
-                    ConditionSettings conditions = (ConditionSettings)editor.Field<Hashtable>("oSettingHT2")["Conditions"];
+                    ConditionSettings conditions = (ConditionSettings)editor.Field<Hashtable>("oConditionSettingHT")["Conditions"];
                     Assert.Equal("MPNL", conditions.Source);
                     Assert.Equal("", conditions.ListSourceValue);
                 }
