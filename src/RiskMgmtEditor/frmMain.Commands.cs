@@ -30,8 +30,8 @@ namespace RiskMgmtEditor
             string oper2 = string.Empty;
             float value;
             float value2 = 0F;
-            float value3 = 0F;
-            float value4 = 0F;
+            float secondValue = 0F;
+            float secondValue2 = 0F;
             string action;
             string action2 = string.Empty;
             string actionText;
@@ -197,18 +197,18 @@ namespace RiskMgmtEditor
 
                                         // These operator strings differ from the ones used by the
                                         // other rule types. Only this rule type passes a second
-                                        // bound in value3 and value4.
-                                        oper = "<>";
-                                        oper2 = "><";
+                                        // bound in secondValue and secondValue2.
+                                        oper = Constants.OutsideOperator;
+                                        oper2 = Constants.BetweenOperator;
                                         float sharesPerPosition = Convert.ToSingle(txtShutOffLevelLight.Text);
                                         // Shares per Position builds both rules from one number.
                                         // For 100 shares the first rule gets bounds -99 and 99,
                                         // and the second gets -98 and 98, one unit inside the
                                         // first.
                                         value = -sharesPerPosition + 1F;
-                                        value3 = sharesPerPosition - 1F;
+                                        secondValue = sharesPerPosition - 1F;
                                         value2 = -sharesPerPosition + 2F;
-                                        value4 = sharesPerPosition - 2F;
+                                        secondValue2 = sharesPerPosition - 2F;
                                         action2 = "SymbolTradingLevel";
                                         actionText = "1";
                                         actionText2 = "15";
@@ -472,9 +472,9 @@ namespace RiskMgmtEditor
                                     }
                                     else
                                     {
-                                        value3 = Convert.ToSingle(txtSecondValue.Text);
+                                        secondValue = Convert.ToSingle(txtSecondValue.Text);
 
-                                        if (value >= value3)
+                                        if (value >= secondValue)
                                         {
                                             throw new Exception("The first value is bigger or equals the second one");
                                         }
@@ -533,9 +533,9 @@ namespace RiskMgmtEditor
                                         }
                                         else
                                         {
-                                            value4 = Convert.ToSingle(txtSecondValue2.Text);
+                                            secondValue2 = Convert.ToSingle(txtSecondValue2.Text);
 
-                                            if (value2 >= value4)
+                                            if (value2 >= secondValue2)
                                             {
                                                 throw new Exception("The first value is bigger or equals the second one");
                                             }
@@ -584,7 +584,7 @@ namespace RiskMgmtEditor
                                     (string[])parameter.ToArray(Type.GetType("System.String")),
                                     sourceValue,
                                     (string[])symboltype.ToArray(Type.GetType("System.String")),
-                                    oper, value, value3, action, actionText,
+                                    oper, value, secondValue, action, actionText,
                                     userRules.getRiskId(Convert.ToInt32(lastControl.Tag)));
 
                                 oSave.Enabled = true;
@@ -617,7 +617,7 @@ namespace RiskMgmtEditor
                                     (string[])parameter.ToArray(Type.GetType("System.String")),
                                     sourceValue,
                                     (string[])symboltype.ToArray(Type.GetType("System.String")),
-                                    oper, value, value3, action, actionText,
+                                    oper, value, secondValue, action, actionText,
                                     userRules.getNewRiskID());
 
                                 /* add a record for second rule, if it is created */
@@ -627,7 +627,7 @@ namespace RiskMgmtEditor
                                         (string[])parameter.ToArray(Type.GetType("System.String")),
                                         sourceValue,
                                         (string[])symboltype.ToArray(Type.GetType("System.String")),
-                                        oper2, value2, value4, action2, actionText2,
+                                        oper2, value2, secondValue2, action2, actionText2,
                                         userRules.getNewRiskID());
 
                                     // we should mask controls for the second rule after creating it
@@ -804,19 +804,19 @@ namespace RiskMgmtEditor
                                     SelVal = (DataRowView)cboTradingPermissionRestriction.SelectedItem;
                                     action = SelVal["Parameter"].ToString();
                                     actionText = SelVal["RiskDescription"].ToString();
-                                    String userName = "";
-                                    // The user name is the part of the selected control's caption
+                                    String oldValue = "";
+                                    // The old value is the part of the selected control's caption
                                     // before " - ". A caption without that separator sends an
-                                    // empty user name.
+                                    // empty old value.
                                     int pos = this.lastControl.Text.IndexOf(" - ");
                                     if (pos != -1)
                                     {
                                         // A null lastControl here throws, and that is caught by
                                         // the handler below as a failed update.
-                                        userName = this.lastControl.Text.Remove(pos);
+                                        oldValue = this.lastControl.Text.Remove(pos);
                                     }
 
-                                    this.userTradingPermissions.UpdateTradingConditionValue(TradingConditionID, userName, txtTradingPermissionValue.Text, actionText, action);
+                                    this.userTradingPermissions.UpdateTradingConditionValue(TradingConditionID, oldValue, txtTradingPermissionValue.Text, actionText, action);
                                     oAdd.Text = "&Add";
                                     oAdd.Enabled = false;
                                     oDelete.Enabled = false;

@@ -238,13 +238,13 @@ namespace RiskMgmtEditor
             /// </summary>
             public ConditionDataList Clone()
             {
-                ConditionDataList del = new ConditionDataList();
+                ConditionDataList copy = new ConditionDataList();
                 for (int i = 0; i < this.Count; i++)
                 {
-                    del.Add(this[i].Clone());
+                    copy.Add(this[i].Clone());
                 }
 
-                return del;
+                return copy;
             }
         }
 

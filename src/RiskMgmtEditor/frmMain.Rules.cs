@@ -77,8 +77,8 @@ namespace RiskMgmtEditor
                         // "Permission" table must have at least one row here.
                         if (oDS.Tables.Contains("Values") == false)
                         {
-                            int tradingLevelRow = userTradingPermissions.CreateTradingCondition(row["Parameter"].ToString(), false);
-                            userTradingPermissions.AddTradingConditionValue(tradingLevelRow, "", oDS.Tables["Permission"].Rows[oDS.Tables["Permission"].Rows.Count - 1]["Parameter"].ToString(), null);
+                            int conditionKey = userTradingPermissions.CreateTradingCondition(row["Parameter"].ToString(), false);
+                            userTradingPermissions.AddTradingConditionValue(conditionKey, "", oDS.Tables["Permission"].Rows[oDS.Tables["Permission"].Rows.Count - 1]["Parameter"].ToString(), null);
                             txtTradingPermissionValue.Enabled = false;
                             txtTradingPermissionValue.Text = "";
                             cboTradingPermissionRestriction.DataSource = oDS.Tables["Permission"];
@@ -300,12 +300,11 @@ namespace RiskMgmtEditor
         /// </summary>
         private void RuleLabelClickLight(DataRow[] rows)
         {
-            string turnOnLevel = string.Empty;
+            string level = string.Empty;
             string operatorValue = string.Empty;
             string source = string.Empty;
-            string shutOffLevel ;
 
-            txtTurnOnLevelLight.Text = txtShutOffLevelLight.Text = shutOffLevel = string.Empty;
+            txtTurnOnLevelLight.Text = txtShutOffLevelLight.Text = string.Empty;
 
             // The rule type cannot change while an existing rule is being edited.
             cmbRulesLight.Enabled = false ;
@@ -393,7 +392,7 @@ namespace RiskMgmtEditor
 
                     case "Source Value":
                         {
-                            turnOnLevel = dRow["RiskValue"].ToString();
+                            level = dRow["RiskValue"].ToString();
                             break;
                         }
                 }
@@ -410,13 +409,13 @@ namespace RiskMgmtEditor
                 if (source == "MPNL" || source == "MPNL-POS")
                 {
                     txtShutOffLevelLight.Enabled = true;
-                    txtShutOffLevelLight.Text = turnOnLevel;
+                    txtShutOffLevelLight.Text = level;
                     return; 
                 }
                 if (source == "OPENPOSITIONS" || source == "DVALUE-POS" || source == "VALUE-POS")
                 {
                     txtTurnOnLevelLight.Enabled = true;
-                    txtTurnOnLevelLight.Text = turnOnLevel;
+                    txtTurnOnLevelLight.Text = level;
                     return; 
                 }
             }
@@ -426,13 +425,13 @@ namespace RiskMgmtEditor
                 if (source == "MPNL" || source == "MPNL-POS")
                 {
                     txtTurnOnLevelLight.Enabled = true;
-                    txtTurnOnLevelLight.Text = turnOnLevel;
+                    txtTurnOnLevelLight.Text = level;
                 }
 
                 if (source == "SHARESTRADED" || source == "OPENPOSITIONS" || source == "DVALUE-POS" || source == "VALUE-POS")
                 {
                     txtShutOffLevelLight.Enabled = true;
-                    txtShutOffLevelLight.Text = turnOnLevel;
+                    txtShutOffLevelLight.Text = level;
                 }
             }
 
@@ -444,13 +443,11 @@ namespace RiskMgmtEditor
         /// Returns the height the text needs when wrapped to labelWidth, so that labels can grow to
         /// fit multi-line rules.
         /// </summary>
-        private float getLabelHeight(Graphics e, Font oFont, string labelText, int labelWidth)
+        private float getLabelHeight(Graphics g, Font oFont, string labelText, int labelWidth)
         {
-            SizeF rectSize = new SizeF();
-
-            rectSize = e.MeasureString(labelText, oFont, labelWidth);
+            SizeF rectSize = g.MeasureString(labelText, oFont, labelWidth);
             // Every caller hands in a CreateGraphics made for this one measurement.
-            e.Dispose();
+            g.Dispose();
 
             return rectSize.Height;
         }
@@ -777,7 +774,6 @@ namespace RiskMgmtEditor
         private void PopulateRuleOptions()
         {
 
-            oRuleDS = new DataSet();
             oRuleDS = oDBSettings.getRiskValuesDS();
             txtParameter.SuspendLayout();
             txtSymbolType.SuspendLayout();
@@ -900,7 +896,6 @@ namespace RiskMgmtEditor
             }
             else
             {
-                oVal = new DataTable();
                 oVal = oDBSettings.getRiskOptions(Convert.ToInt16(oRow["ValueGroup"]));
                 txtActionValue.DataSource = oVal;
                 txtActionValue.DisplayMember = "RiskDescription";
@@ -929,7 +924,6 @@ namespace RiskMgmtEditor
             }
             else
             {
-                oVal = new DataTable();
                 oVal = oDBSettings.getRiskOptions(Convert.ToInt16(oRow["ValueGroup"]));
                 txtActionVal2.DataSource = oVal;
                 txtActionVal2.DisplayMember = "RiskDescription";

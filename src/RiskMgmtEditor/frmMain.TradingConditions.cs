@@ -39,8 +39,7 @@ namespace RiskMgmtEditor
             // carried over, and the help handlers are attached again because they belonged to the
             // old panel.
             this.tabParsedTradingLevels.Controls.Remove(this.pnlParsedTradingLevels);
-            this.ControlRemove((Control)this.pnlParsedTradingLevels);
-            this.pnlParsedTradingLevels = null;
+            this.ControlRemove(this.pnlParsedTradingLevels);
             this.pnlParsedTradingLevels = new Panel();
             this.pnlParsedTradingLevels.AutoScroll = true;
             this.pnlParsedTradingLevels.BorderStyle = BorderStyle.Fixed3D;
@@ -235,8 +234,7 @@ namespace RiskMgmtEditor
             Size pnlSize = this.pnlParsedTradingPermissions.Size;
 
             this.tabParsedTradingPermissions.Controls.Remove(this.pnlParsedTradingPermissions);
-            this.ControlRemove((Control)this.pnlParsedTradingPermissions);
-            this.pnlParsedTradingPermissions = null;
+            this.ControlRemove(this.pnlParsedTradingPermissions);
             this.pnlParsedTradingPermissions = new Panel();
             this.pnlParsedTradingPermissions.AutoScroll = true;
             this.pnlParsedTradingPermissions.BorderStyle = BorderStyle.Fixed3D;
@@ -427,7 +425,6 @@ namespace RiskMgmtEditor
 		private void tradingLevelLabel_Click(object sender, System.EventArgs e)
 		{
             Control control = (Control)sender;
-            int iTmp = 0;
 
             if (this.lastControl != null)
             {
@@ -464,8 +461,7 @@ namespace RiskMgmtEditor
                 this.cboTradingLevelRestrictionLight.Enabled = false;
             }
                 
-            iTmp = this.tradingLevelsTabControl.SelectedIndex;
-            switch (iTmp)
+            switch (this.tradingLevelsTabControl.SelectedIndex)
             {
                 case 0:
                     if (control.Font.Bold == true)
@@ -548,7 +544,6 @@ namespace RiskMgmtEditor
 		private void tradingPermissionLabel_Click(object sender, System.EventArgs e)
 		{
             Control control = (Control)sender;
-            int iTmp = 0;
 
             if (this.lastControl != null)
             {
@@ -580,8 +575,7 @@ namespace RiskMgmtEditor
                 FillTradingPermissionRestrictionsLight();
             }
 
-            iTmp = this.tradingPermissionsTabControl.SelectedIndex;
-            switch (iTmp)
+            switch (this.tradingPermissionsTabControl.SelectedIndex)
             {
                 case 0:
                     if (control.Font.Bold)
@@ -738,9 +732,9 @@ namespace RiskMgmtEditor
             string parsingValue = "";
             if (dataValue != null) parsingValue = dataValue.Trim();
 
-            foreach (System.Data.DataRowView unclaimed in oCombo.Items)
+            foreach (System.Data.DataRowView item in oCombo.Items)
             {
-                if (unclaimed["RiskDescription"].ToString() == parsingValue) break;
+                if (item["RiskDescription"].ToString() == parsingValue) break;
                 i++;
             }
             if (i == oCombo.Items.Count)
@@ -771,9 +765,9 @@ namespace RiskMgmtEditor
             if (dataValue != null) parsingValue = dataValue.Trim();
 
 
-            foreach (System.Data.DataRowView unclaimed in oCombo.Items)
+            foreach (System.Data.DataRowView item in oCombo.Items)
             {
-                if (unclaimed[searchField].ToString() == parsingValue) break;
+                if (item[searchField].ToString() == parsingValue) break;
                 i++;
             }
             if (i == oCombo.Items.Count)
@@ -817,9 +811,9 @@ namespace RiskMgmtEditor
 		{
 			int i = 0;
 
-			foreach (System.Data.DataRowView unclaimed in oList.Items)
+			foreach (System.Data.DataRowView item in oList.Items)
 			{
-				if (unclaimed["Parameter"].ToString() == itemValue)
+				if (item["Parameter"].ToString() == itemValue)
 				{
 					break;
 				} 
