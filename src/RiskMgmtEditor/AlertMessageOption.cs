@@ -168,55 +168,55 @@ namespace RiskMgmtEditor {
                 at.Value = alertName;
                 node.Attributes.Append(at);
 
-                System.Xml.XmlNode node1 = xd.CreateElement("color");
-                node1.InnerText = Convert.ToString(oColor.ToArgb());
-                node.AppendChild(node1);
+                System.Xml.XmlNode child = xd.CreateElement("color");
+                child.InnerText = Convert.ToString(oColor.ToArgb());
+                node.AppendChild(child);
 
-                node1 = xd.CreateElement("notifyicon");
+                child = xd.CreateElement("notifyicon");
                 if (notifyIcon == true)
-                    node1.InnerText = "1";
+                    child.InnerText = "1";
                 else
-                    node1.InnerText = "0";
-                node.AppendChild(node1);
+                    child.InnerText = "0";
+                node.AppendChild(child);
 
-                node1 = xd.CreateElement("email");
+                child = xd.CreateElement("email");
                 if (emailAlert == true)
-                    node1.InnerText = "1";
+                    child.InnerText = "1";
                 else
-                    node1.InnerText = "0";
-                node.AppendChild(node1);
+                    child.InnerText = "0";
+                node.AppendChild(child);
 
-                node1 = xd.CreateElement("popupWindow");
+                child = xd.CreateElement("popupWindow");
                 if (popupWindow == true)
-                    node1.InnerText = "1";
+                    child.InnerText = "1";
                 else
-                    node1.InnerText = "0";
-                node.AppendChild(node1);
+                    child.InnerText = "0";
+                node.AppendChild(child);
 
                 if (playSound == true) {
-                    node1 = xd.CreateElement("wavefile");
-                    node1.InnerText = wavFile;
-                    node.AppendChild(node1);
+                    child = xd.CreateElement("wavefile");
+                    child.InnerText = wavFile;
+                    node.AppendChild(child);
                 }
 
-                node1 = xd.CreateElement("font");
+                child = xd.CreateElement("font");
                 // From here node points at the font element, so family, style and size are written
                 // inside it rather than on alertsetting.
-                node = node.AppendChild(node1);
+                node = node.AppendChild(child);
 
-                node1 = xd.CreateElement("family");
-                node1.InnerText = oFont.FontFamily.Name;
-                node.AppendChild(node1);
+                child = xd.CreateElement("family");
+                child.InnerText = oFont.FontFamily.Name;
+                node.AppendChild(child);
 
-                node1 = xd.CreateElement("style");
-                node1.InnerText = Convert.ToString((int)oFont.Style);
-                node.AppendChild(node1);
+                child = xd.CreateElement("style");
+                child.InnerText = Convert.ToString((int)oFont.Style);
+                node.AppendChild(child);
 
-                node1 = xd.CreateElement("size");
+                child = xd.CreateElement("size");
                 // Written with the current culture's number format, the same one Convert.ToSingle
                 // uses when reading, so a file moved between cultures may not parse.
-                node1.InnerText = Convert.ToString(oFont.Size);
-                node.AppendChild(node1);
+                child.InnerText = Convert.ToString(oFont.Size);
+                node.AppendChild(child);
 
                 return xd.DocumentElement; 
 

@@ -84,7 +84,7 @@ namespace RiskMgmtEditor {
         private Button btnRME;
         private System.Windows.Forms.Timer tmrFlashNotifyIcon;
         private bool _bAlertLeftIconDisplayed = true;
-        private int spliterDistance;
+        private int splitterDistance;
         private Button btnSettings;
         public CheckBox chkShowPopups;
 
@@ -558,11 +558,11 @@ namespace RiskMgmtEditor {
 			if (oRs.GetLength(0) == 0) {
 				return null;
 			}
-			foreach (TreeNode oT in oAlertTraders.Nodes[0].Nodes) {
-				if (oT.Text == oRs[0]["GroupBelongsTo"].ToString()) {
-					foreach (TreeNode oO in oT.Nodes) {
-						if (oO.Text == traderName) {
-							return oO;
+			foreach (TreeNode officeNode in oAlertTraders.Nodes[0].Nodes) {
+				if (officeNode.Text == oRs[0]["GroupBelongsTo"].ToString()) {
+					foreach (TreeNode traderNode in officeNode.Nodes) {
+						if (traderNode.Text == traderName) {
+							return traderNode;
 						}
 					}
 				}
@@ -611,7 +611,7 @@ namespace RiskMgmtEditor {
 			btnCloseLocation = this.cmdClose.Location;
 			btnRMELocation = this.btnRME.Location;
 			btnSettingsLocation = this.btnSettings.Location;
-			spliterDistance = this.splitContainer1.SplitterDistance;
+			splitterDistance = this.splitContainer1.SplitterDistance;
 		}
 
 		/// <summary>
@@ -654,10 +654,10 @@ namespace RiskMgmtEditor {
 			//adjust the Copy and Close buttons
 			//based on the location of the Split Container.
 
-            int splitDifference = splitContainer1.SplitterDistance - spliterDistance;
+            int splitDifference = splitContainer1.SplitterDistance - splitterDistance;
             oCopyButton.Location = new System.Drawing.Point(btnCopyLocation.X + splitDifference, btnCopyLocation.Y);
             cmdClose.Location = new System.Drawing.Point(btnCloseLocation.X + splitDifference, btnCloseLocation.Y);
-            spliterDistance = splitContainer1.SplitterDistance;
+            splitterDistance = splitContainer1.SplitterDistance;
 			btnCopyLocation = oCopyButton.Location;
 			btnCloseLocation = cmdClose.Location;
 		}
@@ -947,8 +947,8 @@ namespace RiskMgmtEditor {
 		private string sendEmailAlert(System.Data.DataRowView oRow) {
 			string message = "";
 			try {
-				TimeSpan t1 = System.DateTime.Now.Subtract(System.DateTime.Parse(oRow["Time"].ToString()));
-				if (t1.TotalMinutes < 10) {
+				TimeSpan age = System.DateTime.Now.Subtract(System.DateTime.Parse(oRow["Time"].ToString()));
+				if (age.TotalMinutes < 10) {
 					message = "The following event has occured:\r\n";
 					message += "\r\n";
 					message += "Trader ID: " + oRow["Trader"].ToString() + "\r\n";

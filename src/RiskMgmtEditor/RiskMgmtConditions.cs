@@ -253,11 +253,11 @@ namespace RiskMgmtEditor
             // free text is used instead.
             if (Convert.ToInt16(oItem["ValueGroup"]) == -1)
             {
-                DataTable oDeafultActionVal = new DataTable();
-                oDeafultActionVal.Columns.Add("EmptyColumn");
+                DataTable oDefaultActionVal = new DataTable();
+                oDefaultActionVal.Columns.Add("EmptyColumn");
 
                 oActionVal.Enabled = false;
-                oActionVal.DataSource = oDeafultActionVal;
+                oActionVal.DataSource = oDefaultActionVal;
                 oActionVal.DisplayMember = "EmptyColumn";
 
                 oActionText.Enabled = true;
@@ -287,11 +287,11 @@ namespace RiskMgmtEditor
 
             if (Convert.ToInt16(oItem["ValueGroup"]) == -1)
             {
-                DataTable oDeafultActionVal = new DataTable();
-                oDeafultActionVal.Columns.Add("EmptyColumn");
+                DataTable oDefaultActionVal = new DataTable();
+                oDefaultActionVal.Columns.Add("EmptyColumn");
 
                 oActionVal2.Enabled = false;
-                oActionVal2.DataSource = oDeafultActionVal;
+                oActionVal2.DataSource = oDefaultActionVal;
                 oActionVal2.DisplayMember = "EmptyColumn";
 
                 oActionText2.Enabled = true;
@@ -331,9 +331,7 @@ namespace RiskMgmtEditor
                 return;
             }
 
-            DataTable oSourceVals = new DataTable();
-
-            oSourceVals = oDBSettings.getRiskOptions(Convert.ToInt16(oItem["ValueGroup"]));
+            DataTable oSourceVals = oDBSettings.getRiskOptions(Convert.ToInt16(oItem["ValueGroup"]));
 
             lstSourceValue.DataSource = oSourceVals;
             lstSourceValue.DisplayMember = "RiskDescription";

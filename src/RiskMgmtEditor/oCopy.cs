@@ -297,10 +297,10 @@ namespace RiskMgmtEditor
 				//
 				// Sort the table to be populated as easily as one could
 				//
-				DataView oView1 = new DataView(oTable);
-				oView1.Sort = "Trader ASC";
+				DataView oTraderView = new DataView(oTable);
+				oTraderView.Sort = "Trader ASC";
 				oTargetTraders.Items.Clear();
-				foreach(DataRowView oRows in oView1)
+				foreach(DataRowView oRows in oTraderView)
 				{
 					{
 						// The trader being copied from is never offered as a target.
@@ -314,12 +314,12 @@ namespace RiskMgmtEditor
 				//
 				// Add Office name to the Office drop-down
 				//
-				DataView oView2 = new DataView(oTable);
-				oView2.Sort = "GroupBelongsTo ASC";
+				DataView oOfficeView = new DataView(oTable);
+				oOfficeView.Sort = "GroupBelongsTo ASC";
 				oOffices.Items.Add("All");
-				foreach(DataRowView oRows in oView2)
+				foreach(DataRowView oRows in oOfficeView)
 				{
-					// The Trader-sorted view puts equal offices next to each other, so comparing
+					// The office-sorted view puts equal offices next to each other, so comparing
 					// with the last office added is enough to skip duplicates.
 					if(oRows["GroupBelongsTo"].ToString() != oOffice)
 					{
@@ -335,18 +335,18 @@ namespace RiskMgmtEditor
 				//
 				// Add Firm name to the Firm drop-down
 				//
-				DataView oView3 = new DataView(oTable);
-				oView3.Sort = "MPID ASC";
+				DataView oFirmView = new DataView(oTable);
+				oFirmView.Sort = "MPID ASC";
 				oFirm.Items.Clear();
 				oFirm.Items.Add("All");
-				foreach(DataRowView oRows in oView3)
+				foreach(DataRowView oRows in oFirmView)
 				{
 					// The MPID-sorted view puts equal firms next to each other, so comparing with
 					// the last firm added is enough to skip duplicates.
 					if(oRows["MPID"].ToString() != oFirmName)
 					{
 						oFirm.Items.Add(oRows["MPID"].ToString());
-						oFirmName = (string)oRows["MPID"].ToString();
+						oFirmName = oRows["MPID"].ToString();
 					}
 				}
 
