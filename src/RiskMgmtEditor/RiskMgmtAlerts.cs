@@ -433,7 +433,6 @@ namespace RiskMgmtEditor {
 			oTable.Columns.Add("Alert",System.Type.GetType("System.String"));
 			oAlertsDS = new DataSet("AlertsDS");
 			oAlertsDS.Tables.Add(oTable);
-			this.oTable = new DataTable();
             this.oTable = oAlertsDS.Tables["Alerts"].Clone();
             try {
                 oAlertTraders.SelectedNode = oAlertTraders.TopNode;
@@ -712,27 +711,27 @@ namespace RiskMgmtEditor {
 			foreach (DataRowView oR in oTable.DefaultView) {
 				msgType = getMessageType(oR["Alert"].ToString());
 				if (oAlertSetting.Contains(msgType)) {
-					AlertMessageOption tmpAMC = (AlertMessageOption)oAlertSetting[msgType];
+					AlertMessageOption alertOption = (AlertMessageOption)oAlertSetting[msgType];
 					olv = new ListViewItem(oR["Office"].ToString());
-					olv.ForeColor = tmpAMC.myColor;
-					olv.Font = tmpAMC.myFont;
-					olv.SubItems.Add(oR["Trader"].ToString(), tmpAMC.myColor, Color.White, tmpAMC.myFont);
-					olv.SubItems.Add(DateTime.Parse(oR["Time"].ToString()).ToString ("G", DateTimeFormatInfo.InvariantInfo), tmpAMC.myColor, Color.White, tmpAMC.myFont);
-					olv.SubItems.Add(oDB.TranslateAlertMessage(oR["Alert"].ToString()), tmpAMC.myColor, Color.White, tmpAMC.myFont);
-					olv.ToolTipText = (string)oR["Alert"].ToString();
+					olv.ForeColor = alertOption.myColor;
+					olv.Font = alertOption.myFont;
+					olv.SubItems.Add(oR["Trader"].ToString(), alertOption.myColor, Color.White, alertOption.myFont);
+					olv.SubItems.Add(DateTime.Parse(oR["Time"].ToString()).ToString ("G", DateTimeFormatInfo.InvariantInfo), alertOption.myColor, Color.White, alertOption.myFont);
+					olv.SubItems.Add(oDB.TranslateAlertMessage(oR["Alert"].ToString()), alertOption.myColor, Color.White, alertOption.myFont);
+					olv.ToolTipText = oR["Alert"].ToString();
                     AlertRowTagData ardRowTag = new AlertRowTagData();
 					ardRowTag.IsNew = false;
 					olv.Tag = ardRowTag;
 					// Sounds are skipped for the first batch. After that, playFile plays at most
 					// one per batch, because soundPlayed is reset at the top of this method.
 					if (!initialLoad) {
-						if (tmpAMC.mySound == true && soundPlayed == false) {
-							playFile(tmpAMC.myWave);
+						if (alertOption.mySound == true && soundPlayed == false) {
+							playFile(alertOption.myWave);
 						}
 					}
 					// The tray icon is raised once and stays raised. notifyDisplayed is cleared
 					// only by double-clicking the icon, so later alerts do not replace its text.
-					if (tmpAMC.myNotify == true && notifyDisplayed == false) {
+					if (alertOption.myNotify == true && notifyDisplayed == false) {
 						try {
 							msgType = oDB.retrieveFullAlertMessage(oR["Alert"].ToString().Substring(oR["Alert"].ToString().IndexOf("-> ") + 3).Trim());
 							this.oAlertNotify.Text = "Trader: " + oR["Trader"].ToString() + " Action:" + msgType;
@@ -749,7 +748,7 @@ namespace RiskMgmtEditor {
 
 					// A separate pop-up opens for every matching row in the batch. This happens
 					// only while the Show Pop-ups box is checked.
-					if (tmpAMC.PopupWindow && chkShowPopups.Checked)
+					if (alertOption.PopupWindow && chkShowPopups.Checked)
 					{
 						try {
 							StringBuilder msg = new StringBuilder("The following event has occured:\r\n\r\n");
@@ -775,7 +774,7 @@ namespace RiskMgmtEditor {
 					olv.SubItems.Add(oR["Trader"].ToString());
 					olv.SubItems.Add(DateTime.Parse(oR["Time"].ToString()).ToString ("G", DateTimeFormatInfo.InvariantInfo));
 					olv.SubItems.Add(oDB.TranslateAlertMessage(oR["Alert"].ToString()));
-					olv.ToolTipText = (string)oR["Alert"].ToString();
+					olv.ToolTipText = oR["Alert"].ToString();
                     AlertRowTagData ardRowTag = new AlertRowTagData();
 					ardRowTag.IsNew = true;
 					olv.Tag = ardRowTag;
@@ -807,14 +806,14 @@ namespace RiskMgmtEditor {
 			foreach (DataRowView oR in filterView) {
 				msgType = getMessageType(oR["Alert"].ToString());
 				if (oAlertSetting.Contains(msgType)) {
-					AlertMessageOption tmpAMC = (AlertMessageOption)oAlertSetting[msgType];
+					AlertMessageOption alertOption = (AlertMessageOption)oAlertSetting[msgType];
 					olv = new ListViewItem(oR["Office"].ToString());
-					olv.ForeColor = tmpAMC.myColor;
-					olv.Font = tmpAMC.myFont;
-					olv.SubItems.Add(oR["Trader"].ToString(), tmpAMC.myColor, Color.White, tmpAMC.myFont);
-					olv.SubItems.Add(DateTime.Parse(oR["Time"].ToString()).ToString ("G", DateTimeFormatInfo.InvariantInfo), tmpAMC.myColor, Color.White, tmpAMC.myFont);
-					olv.SubItems.Add(oDB.TranslateAlertMessage(oR["Alert"].ToString()), tmpAMC.myColor, Color.White, tmpAMC.myFont);
-					olv.ToolTipText = (string)oR["Alert"].ToString();
+					olv.ForeColor = alertOption.myColor;
+					olv.Font = alertOption.myFont;
+					olv.SubItems.Add(oR["Trader"].ToString(), alertOption.myColor, Color.White, alertOption.myFont);
+					olv.SubItems.Add(DateTime.Parse(oR["Time"].ToString()).ToString ("G", DateTimeFormatInfo.InvariantInfo), alertOption.myColor, Color.White, alertOption.myFont);
+					olv.SubItems.Add(oDB.TranslateAlertMessage(oR["Alert"].ToString()), alertOption.myColor, Color.White, alertOption.myFont);
+					olv.ToolTipText = oR["Alert"].ToString();
                     AlertRowTagData ardRowTag = new AlertRowTagData();
 					ardRowTag.IsNew = false;
 					olv.Tag = ardRowTag;
@@ -825,7 +824,7 @@ namespace RiskMgmtEditor {
 					olv.SubItems.Add(oR["Trader"].ToString());
 					olv.SubItems.Add(DateTime.Parse(oR["Time"].ToString()).ToString ("G", DateTimeFormatInfo.InvariantInfo));
 					olv.SubItems.Add(oDB.TranslateAlertMessage(oR["Alert"].ToString()));
-					olv.ToolTipText = (string)oR["Alert"].ToString();
+					olv.ToolTipText = oR["Alert"].ToString();
                     AlertRowTagData ardRowTag = new AlertRowTagData();
 					ardRowTag.IsNew = true;
 					olv.Tag = ardRowTag;
@@ -1060,13 +1059,13 @@ namespace RiskMgmtEditor {
 
                 XmlNode settingsNode = xmlDoc.DocumentElement;
 
-                AlertMessageOption tmpAMC;
+                AlertMessageOption alertOption;
 
                 foreach (DictionaryEntry de in oAlertSetting)
                 {
-                    tmpAMC = (AlertMessageOption)de.Value;
-                    settingsNode.AppendChild(xmlDoc.ImportNode(tmpAMC.convertClasstoXml((string)de.Key), true));
-                    if (tmpAMC.PopupWindow)
+                    alertOption = (AlertMessageOption)de.Value;
+                    settingsNode.AppendChild(xmlDoc.ImportNode(alertOption.convertClasstoXml((string)de.Key), true));
+                    if (alertOption.PopupWindow)
                         bShowPopupCheckbox = true;
                 }
 

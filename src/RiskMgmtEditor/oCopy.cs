@@ -468,11 +468,9 @@ namespace RiskMgmtEditor
 			// Called byt txtUserID_KeyUp method
 			//
 
-			int index = -1;
-				
 			// FindString matches a prefix, and SetSelected only highlights the match. It does not
 			// check it.
-			index = oTargetTraders.FindString(searchString);
+			int index = oTargetTraders.FindString(searchString);
 			if (index > -1)
 			{
 				// List and ComboBox controls have FindString methods that will 
@@ -551,7 +549,7 @@ namespace RiskMgmtEditor
 					if(oRows["MPID"].ToString() != oCurrentFirm)
 					{
 						this.oFirm.Items.Add(oRows["MPID"].ToString());
-						oCurrentFirm = (string)oRows["MPID"].ToString();
+						oCurrentFirm = oRows["MPID"].ToString();
 						
 						if(oFirmFilter == oCurrentFirm)
 						{
