@@ -690,7 +690,6 @@ namespace RiskMgmtLogic
 				foundRows[0]["ConditionPermission"] = newParsedPermission;
 				foundRows[0]["ConditionRawPermission"] = newRawPermission;
 				MarkAsChanged(conditionKey);
-				return;
 			}
 		}
 
