@@ -1009,7 +1009,9 @@ namespace RiskMgmtEditor
                 txtSecondValue.Text = oConditions.OperatorValSec;
 
                 txtAction.SelectedValue = oConditions.Action;
-                txtActionValue.SelectedValue = oConditions.ActionVal;
+                // An action that takes free text has no stored value, and a null SelectedValue throws.
+                if (oConditions.ActionVal != null)
+                    txtActionValue.SelectedValue = oConditions.ActionVal;
                 txtActionText.Text = oConditions.ActionText;
 
                 txtOperator2.SelectedValue = oConditions.Operator2;
@@ -1017,7 +1019,8 @@ namespace RiskMgmtEditor
                 txtSecondValue2.Text = oConditions.OperatorValSec2;
 
                 txtAction2.SelectedValue = oConditions.Action2;
-                txtActionVal2.SelectedValue = oConditions.ActionVal2;
+                if (oConditions.ActionVal2 != null)
+                    txtActionVal2.SelectedValue = oConditions.ActionVal2;
                 txtAction2Text.Text = oConditions.ActionText2;
             }
             catch

@@ -374,6 +374,41 @@ namespace RiskMgmtEditor.Tests
         }
 
         [Fact]
+        public void ResetRestoresTheDefaultRuleFieldsOfBothRulesWithFreeTextActions()
+        {
+            string saved = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Conditions.xml");
+            try
+            {
+                using (Editor editor = new Editor(ApplicationInstanceMode.Full))
+                {
+                    OnDialog<RiskMgmtConditions>(dialog =>
+                    {
+                        FieldOf<ComboBox>(dialog, "oAction").SelectedValue = "Alert";
+                        FieldOf<TextBox>(dialog, "oActionText").Text = "hello";
+                        FieldOf<TextBox>(dialog, "txtValue2").Text = "456";
+                        FieldOf<ComboBox>(dialog, "oAction2").SelectedValue = "Alert";
+                        FieldOf<TextBox>(dialog, "oActionText2").Text = "bye";
+                        FieldOf<Button>(dialog, "btnOK").PerformClick();
+                    });
+                    editor.Click("conditionSettings_Click");
+                    editor.Select("NYC/TRADER1");
+                    editor.Field<TextBox>("txtActionText").Text = "";
+                    editor.Field<TextBox>("txtValue2").Text = "";
+
+                    editor.Click("btnReset_Click");
+
+                    Assert.Equal("hello", editor.Field<TextBox>("txtActionText").Text);
+                    Assert.Equal("456", editor.Field<TextBox>("txtValue2").Text);
+                    Assert.Equal("bye", editor.Field<TextBox>("txtAction2Text").Text);
+                }
+            }
+            finally
+            {
+                File.Delete(saved);
+            }
+        }
+
+        [Fact]
         public void TwoAlertBatchesBeforeATimerTickAreBothShownOnce()
         {
             long n = DateTime.Now.Ticks % 100000;
